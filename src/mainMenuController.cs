@@ -536,6 +536,7 @@ public class mainMenuController : MonoBehaviour
         switch (B.name)
         {
             case "garagepanelback":
+                GaragePanel.SetActive(false);
                 break;
 
             default:

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class soundmusicManager : MonoBehaviour {  // main menu music , sound controls here..
 	const string soundMusicExitPreference = "somuexprefs";
-	const string musicPreference = "muprefs";
+	const string musicPreference = "musicPreferences";
 	const string soundPreference = "soprefs";
 	// Use this for initialization
 	void Start () {

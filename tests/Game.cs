@@ -1,0 +1,33 @@
+using System.Linq;
+using com.brirevio.ad;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from a fresh engine with the host's scene builders, as the game starts.
+public abstract class Game
+{
+    protected Game()
+    {
+        Engine.Reset();
+        Host.Register();
+        AdManager.displayStatus = AdManager.loadMainCount = AdManager.selcetLevelCount = 0;
+        AdManager.isReturn = false;
+        MainController.MissionTimerOff = RealisticCityMainController.MissionTimerOff = false;
+    }
+
+    protected static void Load(string scene)
+    {
+        Engine.LoadScene(scene);
+        Host.Wait(Host.Frame);
+    }
+
+    protected static GameObject Find(string name) => Host.Active().FirstOrDefault(g => g.name == name);
+    protected static bool Shown(string name) => Find(name) != null;
+    protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
+    protected static T One<T>() where T : Component => Host.Active().Select(g => g.GetComponent<T>()).First(c => c != null);
+    protected static int Pref(string key) => PlayerPrefs.GetInt(key);
+    protected static bool Logged(string part) => Engine.log.Any(l => l.Contains(part));
+}
