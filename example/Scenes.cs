@@ -315,8 +315,8 @@ public static partial class Host
         With<Image>(Obj("FireHealthBar", canvas, true, "FHB"));
         With<TSTrafficSpawner>(Obj("TrafficManager", null, true, "TrafficManager"));
         With<ITSSpawnerChild>(Obj("ITSManager", null, true, "ITSManager"));
+        Audio("CitySounds").AddComponent<SManager>();
         var siren = Audio("Siren");
-        siren.AddComponent<SManager>();
         return (mission, timer, complete, failed, pause, Panel("LoadingPanel", canvas, false), coins,
             Panel("FireExtinguishedImage", canvas, false), siren, Audio("ButtonClickSound"));
     }

@@ -24,6 +24,13 @@ public abstract class Game
         Host.Wait(Host.Frame);
     }
 
+    // The main menu once its buttons have all appeared.
+    protected static void Menu()
+    {
+        Load("mainmenu");
+        Host.Wait(1);
+    }
+
     protected static GameObject Find(string name) => Host.Active().FirstOrDefault(g => g.name == name);
     protected static bool Shown(string name) => Find(name) != null;
     protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
