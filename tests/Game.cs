@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from a fresh engine with the host's scene builders, as the game starts.
-public abstract class Game
+public abstract class Game : System.IDisposable
 {
     protected Game()
     {
@@ -17,6 +17,9 @@ public abstract class Game
         AdManager.isReturn = false;
         MainController.MissionTimerOff = RealisticCityMainController.MissionTimerOff = false;
     }
+
+    // A script's exception is only logged by the loop; any one fails the test.
+    public void Dispose() => Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception"));
 
     protected static void Load(string scene)
     {
