@@ -317,6 +317,7 @@ public static partial class Host
         With<ITSSpawnerChild>(Obj("ITSManager", null, true, "ITSManager"));
         Audio("CitySounds").AddComponent<SManager>();
         var siren = Audio("Siren");
+        siren.GetComponent<AudioSource>().Play();
         return (mission, timer, complete, failed, pause, Panel("LoadingPanel", canvas, false), coins,
             Panel("FireExtinguishedImage", canvas, false), siren, Audio("ButtonClickSound"));
     }
