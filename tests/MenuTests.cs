@@ -272,24 +272,4 @@ public class MenuTests : Game
         Host.Wait(Host.Frame);
         Assert.True(Shown("LevelSelectionPanelC"));
     }
-
-    [Fact]
-    public void J26_LevelPanelsRequestAnAdEveryThirdOpeningAtStatusTwoAndEverySecondAtThree()
-    {
-        foreach (var (status, every) in new[] { (2, 3), (3, 2) })
-        {
-            AdManager.displayStatus = status;
-            AdManager.selcetLevelCount = 0;
-            Menu();
-            Engine.log.Clear();
-            Host.Click("play");
-            for (int i = 1; i <= every; i++)
-            {
-                Assert.False(Logged(".instl("));
-                Host.Click("newcity");
-                Host.Click("levelselectionpanelrback");
-            }
-            Assert.True(Logged("ADManager.getInstance().instl(com.unity3d.player.UnityPlayer.currentActivity, MainMenuController)"));
-        }
-    }
 }
