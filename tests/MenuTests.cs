@@ -1,5 +1,4 @@
 using System.Linq;
-using com.brirevio.ad;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
