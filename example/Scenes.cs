@@ -134,21 +134,8 @@ public static partial class Host
         var mc = Obj("MainController", null, true, "mainController").AddComponent<MainController>();
         var prefabs = Obj("Prefabs", null, false);
         var canvas = Obj("Canvas");
-        var play = City(canvas, mc.GamePlayButtonClick);
-        mc.missionText = play.mission;
-        mc.levelTimerText = play.timer;
-        mc.levelCompletePanel = play.complete;
-        mc.levelFailedPanel = play.failed;
-        mc.pausePanel = play.pause;
-        mc.loadingPanel = play.loading;
-        mc.CoinsText = play.coins;
-        mc.fireExtinguishedImage = play.extinguished;
+        var (siren, clickSound) = City(mc, canvas);
         mc.RataUsPanel = Panel("RateUsPanel", canvas, false);
-        (mc.tiltButton, mc.steeringButton, mc.moveButton) = Controls(canvas, mc.controllerButtonClick);
-        mc.fireExtinguishedAudioGameObject = Audio("FireExtinguishedSound");
-        mc.gameWinSoundGameObject = Audio("GameWinSound");
-        mc.gameLoseSoundGameObject = Audio("GameLoseSound");
-        mc.buttonClicksoundGameObject = play.clickSound;
         mc.missionsName = Enumerable.Range(1, 15).Select(i => "Mission " + i).ToArray();
         mc.levelsTimers = Enumerable.Repeat(180f, 15).ToArray();
         mc.fireTrucks = Enumerable.Range(0, 3).Select(i =>
@@ -159,15 +146,7 @@ public static partial class Host
             return truck;
         }).ToArray();
 
-        var bt = Obj("BrefingText", canvas, true, "BT");
-        bt.AddComponent<AudioSource>();
-        var briefing = bt.AddComponent<brefingText>();
-        briefing.brefingTextGameObject = Txt("BriefingText", bt);
-        briefing.dialogues = Dialogues(bt, briefing.GamePlayButtonClick);
-        briefing.callingbuttonGameObject = Btn("call", canvas, b => briefing.callOffFireBrigade(), false).gameObject;
-        briefing.callHintGameObject = Panel("CallHint", canvas, false);
-        briefing.sirenSound = play.siren;
-        briefing.buttonClicksoundGameObject = play.clickSound;
+        Briefing<brefingText>(canvas, clickSound).sirenSound = siren;
 
         var blast = Obj("BlastParticles", prefabs);
         mc.Levels = Enumerable.Range(1, 15).Select(n =>
@@ -198,28 +177,14 @@ public static partial class Host
         var city = main.AddComponent<RealisticCityController>();
         var prefabs = Obj("Prefabs", null, false);
         var canvas = Obj("Canvas");
-        var play = City(canvas, rc.GamePlayButtonClick);
-        rc.missionText = play.mission;
-        rc.levelTimerText = play.timer;
-        rc.levelCompletePanel = play.complete;
-        rc.levelFailedPanel = play.failed;
-        rc.pausePanel = play.pause;
-        rc.loadingPanel = play.loading;
-        rc.CoinsText = play.coins;
-        rc.fireExtinguishedImage = play.extinguished;
+        var (siren, clickSound) = City(rc, canvas);
         rc.messagePanel = Panel("MessagePanel", canvas, false);
         rc.touchHelpPanel = Panel("TouchHelpPanel", canvas, false);
-        var (tilt, steering, move) = Controls(canvas, rc.controllerButtonClick);
-        (rc.tiltButton, rc.steeringButton, rc.moveButton) = (tilt, steering, move);
         rc.truckTutorial = Panel("TruckTutorial", canvas, false);
         Btn("trucktutorialoff", rc.truckTutorial, b => rc.TruckTutorial_Off_Btn_Clk());
         rc.heliTutorial = Panel("HeliTutorial", canvas, false);
         Btn("helitutorialoff", rc.heliTutorial, b => rc.HeliTutorial_Off_Btn_Clk());
-        rc.fireExtinguishedAudioGameObject = Audio("FireExtinguishedSound");
-        rc.gameWinSoundGameObject = Audio("GameWinSound");
-        rc.gameLoseSoundGameObject = Audio("GameLoseSound");
-        rc.sirenGameObjectAudio = play.siren;
-        rc.buttonClicksoundGameObject = play.clickSound;
+        rc.sirenGameObjectAudio = siren;
         rc.levelsTimers = Enumerable.Repeat(240f, 15).ToArray();
         rc.fireTrucks = Enumerable.Range(0, 3).Select(i =>
         {
@@ -238,7 +203,7 @@ public static partial class Host
 
         // Truck controls and the hose; the helicopter's hose and its held buttons.
         var hose = Btn("hose", canvas, b => city.TruckFireHosebuttonClick()).gameObject;
-        city.truckButtons = new[] { tilt, steering, move, hose };
+        city.truckButtons = new[] { rc.tiltButton, rc.steeringButton, rc.moveButton, hose };
         city.FireHose = Obj("FireHose", null, false);
         var gunBase = Obj("WaterGunBase", city.FireHose, true, "WaterGunBase");
         gunBase.AddComponent<AudioSource>();
@@ -267,15 +232,7 @@ public static partial class Host
         city.mainCamera = Obj("Main Camera");
         city.mainCamera.AddComponent<RCCCarCamera>();
 
-        var bt = Obj("BrefingText", canvas, true, "BT");
-        bt.AddComponent<AudioSource>();
-        var briefing = bt.AddComponent<brefingTextR>();
-        briefing.brefingTextGameObject = Txt("BriefingText", bt);
-        briefing.dialogues = Dialogues(bt, briefing.GamePlayButtonClick);
-        briefing.callingbuttonGameObject = Btn("call", canvas, b => briefing.callOffFireBrigade(), false).gameObject;
-        briefing.callHintGameObject = Panel("CallHint", canvas, false);
-        briefing.sirenSoundGameObject = play.siren;
-        briefing.buttonClicksoundGameObject = play.clickSound;
+        Briefing<brefingTextR>(canvas, clickSound).sirenSoundGameObject = siren;
 
         var night = new Material { name = "NightSkybox" };
         var day = new Material { name = "DaySkybox" };
@@ -295,22 +252,33 @@ public static partial class Host
         Obj("MapCamera").AddComponent<mapCameraMovement>();
     }
 
-    // What both cities' scripts share: the HUD, the end and pause panels, bars, traffic, sounds.
-    static (Text mission, Text timer, GameObject complete, GameObject failed, GameObject pause, GameObject loading,
-        Text coins, GameObject extinguished, GameObject siren, GameObject clickSound) City(GameObject canvas, Action<Button> click)
+    // What both cities' controllers share, under the same field names: the HUD, the end and pause
+    // panels, the control buttons and the sounds; also the bars and traffic their scripts find.
+    static (GameObject siren, GameObject clickSound) City(dynamic controller, GameObject canvas)
     {
-        var mission = Txt("Mission", canvas);
-        var timer = Txt("Timer", canvas);
+        Action<Button> click = b => controller.GamePlayButtonClick(b);
+        controller.missionText = Txt("Mission", canvas);
+        controller.levelTimerText = Txt("Timer", canvas);
         Btn("pause", canvas, click);
         Btn("messageoff", canvas, click);
-        var complete = Panel("LevelCompletePanel", canvas, false);
-        var coins = Txt("Coins", complete);
-        var failed = Panel("LevelFailedPanel", canvas, false);
-        var pause = Panel("PausePanel", canvas, false);
+        GameObject complete = controller.levelCompletePanel = Panel("LevelCompletePanel", canvas, false);
+        controller.CoinsText = Txt("Coins", complete);
+        controller.levelFailedPanel = Panel("LevelFailedPanel", canvas, false);
+        GameObject pause = controller.pausePanel = Panel("PausePanel", canvas, false);
         Btn("resume", pause, click);
-        foreach (var panel in new[] { complete, failed, pause })
+        foreach (var panel in new GameObject[] { complete, controller.levelFailedPanel, pause })
             foreach (var n in panel == complete ? new[] { "next", "restart", "mainmenu" } : new[] { "restart", "mainmenu" })
                 Btn(n, panel, click);
+        controller.loadingPanel = Panel("LoadingPanel", canvas, false);
+        controller.fireExtinguishedImage = Panel("FireExtinguishedImage", canvas, false);
+        Action<Button> control = b => controller.controllerButtonClick(b);
+        controller.tiltButton = Btn("Tilt", canvas, control).gameObject;
+        controller.steeringButton = Btn("handle", canvas, control, false).gameObject;
+        controller.moveButton = Btn("move", canvas, control, false).gameObject;
+        controller.fireExtinguishedAudioGameObject = Audio("FireExtinguishedSound");
+        controller.gameWinSoundGameObject = Audio("GameWinSound");
+        controller.gameLoseSoundGameObject = Audio("GameLoseSound");
+        GameObject clickSound = controller.buttonClicksoundGameObject = Audio("ButtonClickSound");
         With<Image>(Obj("HealthBar", canvas, true, "HealthBar"));
         With<Image>(Obj("FireHealthBar", canvas, true, "FHB"));
         With<TSTrafficSpawner>(Obj("TrafficManager", null, true, "TrafficManager"));
@@ -318,20 +286,24 @@ public static partial class Host
         Audio("CitySounds").AddComponent<SManager>();
         var siren = Audio("Siren");
         siren.GetComponent<AudioSource>().Play();
-        return (mission, timer, complete, failed, pause, Panel("LoadingPanel", canvas, false), coins,
-            Panel("FireExtinguishedImage", canvas, false), siren, Audio("ButtonClickSound"));
+        return (siren, clickSound);
     }
 
-    static (GameObject, GameObject, GameObject) Controls(GameObject canvas, Action<Button> click) =>
-        (Btn("Tilt", canvas, click).gameObject, Btn("handle", canvas, click, false).gameObject, Btn("move", canvas, click, false).gameObject);
-
-    static GameObject[] Dialogues(GameObject bt, Action<Button> click)
+    // Both briefing scripts (tag BT) name these fields alike; the second dialogue holds GotIt.
+    static T Briefing<T>(GameObject canvas, GameObject clickSound) where T : MonoBehaviour, new()
     {
-        var first = Panel("Dialogue1", bt, false);
-        Btn("closewc2", first, click);
-        var second = Panel("Dialogue2", bt, false);
-        Btn("GotIt", second, click);
-        return new[] { first, second };
+        var bt = Obj("BrefingText", canvas, true, "BT");
+        bt.AddComponent<AudioSource>();
+        dynamic briefing = bt.AddComponent<T>();
+        briefing.brefingTextGameObject = Txt("BriefingText", bt);
+        Action<Button> click = b => briefing.GamePlayButtonClick(b);
+        briefing.dialogues = new[] { Panel("Dialogue1", bt, false), Panel("Dialogue2", bt, false) };
+        Btn("closewc2", briefing.dialogues[0], click);
+        Btn("GotIt", briefing.dialogues[1], click);
+        briefing.callingbuttonGameObject = Btn("call", canvas, b => briefing.callOffFireBrigade(), false).gameObject;
+        briefing.callHintGameObject = Panel("CallHint", canvas, false);
+        briefing.buttonClicksoundGameObject = clickSound;
+        return (T)briefing;
     }
 
     static GameObject Truck(string name, GameObject parent)

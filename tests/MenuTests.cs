@@ -196,20 +196,16 @@ public class MenuTests : Game
     {
         PlayerPrefs.SetInt("unlockedLevelNoR", 14);
         PlayerPrefs.SetInt("heloPrefs", 1);
-        Menu();
-        Host.Click("play");
-        Host.Click("helicity");
-        Assert.False(LevelButton("LevelSelectionPanelHeli", 2).enabled);
-        Host.Click("1");
-        Assert.Equal("realisticcityheli", Scene);
+        foreach (var (city, panel, scene) in new[] { ("helicity", "LevelSelectionPanelHeli", "realisticcityheli"), ("oldcity", "LevelSelectionPanelC", "cartooncity") })
+        {
+            Menu();
+            Host.Click("play");
+            Host.Click(city);
+            Assert.False(LevelButton(panel, 2).enabled);
+            Host.Click("1");
+            Assert.Equal(scene, Scene);
+        }
         Assert.Equal(1, Pref("helelopreferences"));
-
-        Menu();
-        Host.Click("play");
-        Host.Click("oldcity");
-        Assert.False(LevelButton("LevelSelectionPanelC", 2).enabled);
-        Host.Click("1");
-        Assert.Equal("cartooncity", Scene);
         Assert.Equal(1, Pref("levelToLoad"));
     }
 
