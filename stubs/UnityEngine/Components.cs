@@ -46,7 +46,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     // Not simulated: a force changes the velocity at once, as an impulse would.
     public class Rigidbody : Component

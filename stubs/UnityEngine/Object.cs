@@ -22,7 +22,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Engine.Instantiate(original, position, rotation);
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { WindowsEditor, Android }
     public enum KeyCode { None, Escape }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public static class Time
     {
