@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -34,8 +35,8 @@ public static partial class Host
             case "": break;
             case "quit": return false;
             case "click": Click(arg); break;
-            case "wait": Wait(float.Parse(arg)); break;
-            case "spray": Spray(float.Parse(arg)); break;
+            case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "spray": Spray(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "enter": Enter(arg); break;
             case "key" when arg == "escape": Engine.PressKey(KeyCode.Escape); Wait(Frame); break;
             case "show": Console.Write(Show()); break;

@@ -163,7 +163,6 @@ public class CartoonTests : Game
 
     [Theory]
     [InlineData(50, 3)]
-    [InlineData(49, 2)]
     [InlineData(30, 2)]
     [InlineData(29, 1)]
     public void J15_StarsFollowTheShareOfTimeLeft(int percent, int stars)

@@ -133,15 +133,14 @@ public class RealisticTests : Game
 
         City(1);
         Host.Wait(1.1f);
-        foreach (var (trigger, tip) in new[] { ("minewarning", 6568), ("conehit", 6567), ("firetutorial", 6566) })
+        foreach (var (trigger, tip) in new[] { ("minewarning", "小心别碰到"), ("conehit", "碰到路上的"), ("firetutorial", "按洒水按钮") })
         {
             One<brefingTextR>().hideChildGameObjects();
             Host.Enter(trigger);
             Host.Wait(3);
             Assert.False(Shown(trigger));
-            Assert.NotEqual("", Briefing);
+            Assert.StartsWith(tip, Briefing);
         }
-        Assert.StartsWith("按洒水按钮", Briefing);
     }
 
     [Fact]
