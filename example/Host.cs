@@ -158,6 +158,4 @@ public static partial class Host
         g.AddComponent<AudioSource>();
         return g;
     }
-
-    static T With<T>(GameObject g) where T : Component, new() => g.AddComponent<T>();
 }

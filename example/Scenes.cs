@@ -141,7 +141,7 @@ public static partial class Host
         {
             var truck = Truck("CartoonTruck" + i, prefabs);
             truck.AddComponent<MainTruckController>();
-            With<EllipsoidParticleEmitter>(Obj("Water", truck, true, "Water"));
+            Obj("Water", truck, true, "Water").AddComponent<EllipsoidParticleEmitter>();
             return truck;
         }).ToArray();
 
@@ -278,10 +278,10 @@ public static partial class Host
         controller.gameWinSoundGameObject = Audio("GameWinSound");
         controller.gameLoseSoundGameObject = Audio("GameLoseSound");
         GameObject clickSound = controller.buttonClicksoundGameObject = Audio("ButtonClickSound");
-        With<Image>(Obj("HealthBar", canvas, true, "HealthBar"));
-        With<Image>(Obj("FireHealthBar", canvas, true, "FHB"));
-        With<TSTrafficSpawner>(Obj("TrafficManager", null, true, "TrafficManager"));
-        With<ITSSpawnerChild>(Obj("ITSManager", null, true, "ITSManager"));
+        Obj("HealthBar", canvas, true, "HealthBar").AddComponent<Image>();
+        Obj("FireHealthBar", canvas, true, "FHB").AddComponent<Image>();
+        Obj("TrafficManager", null, true, "TrafficManager").AddComponent<TSTrafficSpawner>();
+        Obj("ITSManager", null, true, "ITSManager").AddComponent<ITSSpawnerChild>();
         Audio("CitySounds").AddComponent<SManager>();
         var siren = Audio("Siren");
         siren.GetComponent<AudioSource>().Play();
@@ -329,7 +329,7 @@ public static partial class Host
         if (k == count)
         {
             m = Trigger("parkingpoint", level);
-            var sprite = With<SpriteRenderer>(Obj("ParkingSprite", m)).gameObject;
+            var sprite = Obj("ParkingSprite", m).AddComponent<SpriteRenderer>().gameObject;
             if (realistic) m.AddComponent<parkingpointR>().parkingSprite = sprite;
             else m.AddComponent<parkingpoint>().parkingSprite = sprite;
         }
@@ -338,7 +338,7 @@ public static partial class Host
             m = Obj("fire" + k, level);
             var particles = Obj("FireParticles", m);
             particles.AddComponent<ParticleSystem>().startSize = 3;
-            var steam = With<EllipsoidParticleEmitter>(Obj("SteamParticles", m)).gameObject;
+            var steam = Obj("SteamParticles", m).AddComponent<EllipsoidParticleEmitter>().gameObject;
             var sprite = Obj("FireSprite", m);
             if (realistic)
             {
