@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -36,6 +37,9 @@ public static partial class Host
             case "quit": return false;
             case "click": Click(arg); break;
             case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "hold":
+                var (name, seconds) = (arg.Substring(0, Math.Max(0, arg.LastIndexOf(' '))), arg.Substring(arg.LastIndexOf(' ') + 1));
+                Hold(name, float.Parse(seconds, CultureInfo.InvariantCulture)); break;
             case "spray": Spray(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "enter": Enter(arg); break;
             case "key" when arg == "escape": Engine.PressKey(KeyCode.Escape); Wait(Frame); break;
@@ -56,9 +60,13 @@ public static partial class Host
         }
     }
 
-    public static void Wait(float seconds)
+    public static void Wait(float seconds, Action eachFrame = null)
     {
-        for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / Frame)); i < n; i++) Engine.Step(Frame);
+        for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / Frame)); i < n; i++)
+        {
+            Engine.Step(Frame);
+            eachFrame?.Invoke();
+        }
     }
 
     // Clicks the active button of that name (a disabled Button does not click), then runs a frame.
@@ -69,22 +77,30 @@ public static partial class Host
         else if (!button.enabled) Console.WriteLine(name + " is locked");
         else
             try { clicks[button](); }
-            catch (Exception e) { Console.WriteLine($"Exception in click {name}: {e}"); }
+            catch (Exception e) { Debug.Log($"Exception in click {name}: {e}"); }
         Wait(Frame);
     }
 
-    // The hose's water hits every burning fire each frame.
-    public static void Spray(float seconds)
+    // Presses the active held button of that name (pointer down), runs frames for that long, then
+    // releases it (pointer up).
+    public static void Hold(string name, float seconds, Action eachFrame = null)
     {
-        for (int i = 0, n = (int)Math.Round(seconds / Frame); i < n; i++)
-        {
-            var water = GameObject.FindWithTag("Water");
-            if (water == null) { Console.WriteLine("no hose water here"); return; }
+        var button = Active().FirstOrDefault(g => g.name == name && g.GetComponent<IPointerDownHandler>() != null);
+        if (button == null && eachFrame == null) { Console.WriteLine("no active held button " + name); return; }
+        button?.GetComponent<IPointerDownHandler>().OnPointerDown(new PointerEventData());
+        Wait(seconds, eachFrame);
+        button?.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData());
+    }
+
+    // Holds the hose's spray button where it shows; on each frame the water's emitter is on, the
+    // water hits every burning fire.
+    public static void Spray(float seconds) => Hold("spray", seconds, () =>
+    {
+        var water = Active().FirstOrDefault(g => g.tag == "Water" && g.GetComponent<EllipsoidParticleEmitter>().emit);
+        if (water != null)
             foreach (var fire in Active().Where(g => g.GetComponent<Fire>() != null || g.GetComponent<Fire1>() != null).ToList())
                 fire.SendMessage("OnParticleCollision", water);
-            Engine.Step(Frame);
-        }
-    }
+    });
 
     // The player's vehicle enters the trigger of that name.
     public static void Enter(string name)

@@ -101,7 +101,7 @@ public static partial class Host
         Obj("GarageAds").AddComponent<GarageAds>();
         var camera = Obj("Main Camera");
         camera.transform.position = new Vector3(0, 4, -12);
-        camera.AddComponent<garageCameramovement>().pointOfLooking = Obj("PointOfLooking");
+        camera.AddComponent<garageCameramovement>();
         var canvas = Obj("Canvas");
         gc.realisticTrucks = Enumerable.Range(0, 3).Select(i => Obj("RealisticTruck" + i, null, false)).ToArray();
         gc.realisticTrucksProperties = Enumerable.Range(0, 3).Select(i => Panel("RealisticTruckProperties" + i, canvas, false)).ToArray();
@@ -141,7 +141,7 @@ public static partial class Host
         {
             var truck = Truck("CartoonTruck" + i, prefabs);
             truck.AddComponent<MainTruckController>();
-            Obj("Water", truck, true, "Water").AddComponent<EllipsoidParticleEmitter>();
+            Obj("Water", truck, true, "Water").AddComponent<EllipsoidParticleEmitter>().emit = true;
             return truck;
         }).ToArray();
 
@@ -177,7 +177,6 @@ public static partial class Host
         var prefabs = Obj("Prefabs", null, false);
         var canvas = Obj("Canvas");
         var (siren, clickSound) = City(rc, canvas);
-        rc.messagePanel = Panel("MessagePanel", canvas, false);
         rc.touchHelpPanel = Panel("TouchHelpPanel", canvas, false);
         rc.truckTutorial = Panel("TruckTutorial", canvas, false);
         Btn("trucktutorialoff", rc.truckTutorial, b => rc.TruckTutorial_Off_Btn_Clk());
@@ -269,7 +268,6 @@ public static partial class Host
             foreach (var n in panel == complete ? new[] { "next", "restart", "mainmenu" } : new[] { "restart", "mainmenu" })
                 Btn(n, panel, click);
         controller.loadingPanel = Panel("LoadingPanel", canvas, false);
-        controller.fireExtinguishedImage = Panel("FireExtinguishedImage", canvas, false);
         Action<Button> control = b => controller.controllerButtonClick(b);
         controller.tiltButton = Btn("Tilt", canvas, control).gameObject;
         controller.steeringButton = Btn("handle", canvas, control, false).gameObject;

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.Effects;
 using Xunit;
@@ -18,13 +17,6 @@ public class PropsTests : Game
     static T Build<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
     static T Build<T, TFirst>(string name) where T : Component, new() where TFirst : Component, new() =>
         Build<TFirst>(name).gameObject.AddComponent<T>();
-
-    static void Hold(string button, float seconds)
-    {
-        Find(button).GetComponent<IPointerDownHandler>().OnPointerDown(null);
-        Host.Wait(seconds);
-        Find(button).GetComponent<IPointerUpHandler>().OnPointerUp(null);
-    }
 
     static void Drag(float fromX, float toX)
     {
@@ -52,18 +44,18 @@ public class PropsTests : Game
         City("realisticcity", 2);
         Host.Click("hose");
         var barrel = Find("WaterGun").transform;
-        Hold("up", 1);
+        Host.Run("hold up 1");
         Assert.Equal(335, barrel.localEulerAngles.x, 0);
-        Hold("up", 1);
+        Host.Run("hold up 1");
         Assert.Equal(315, barrel.localEulerAngles.x, 2);
-        Hold("down", 1);
+        Host.Run("hold down 1");
         Assert.Equal(340, barrel.localEulerAngles.x, 0);
-        Hold("down", 1);
+        Host.Run("hold down 1");
         Assert.Equal(359, barrel.localEulerAngles.x, 2);
 
         var emitter = Find("Water").GetComponent<EllipsoidParticleEmitter>();
         var sound = GameObject.FindWithTag("WaterGunBase").GetComponent<AudioSource>();
-        Hold("spray", 0.5f);
+        Host.Run("hold spray 0.5");
         Assert.True(emitter.emit && !sound.mute);
         Host.Wait(Host.Frame);
         Assert.False(emitter.emit || !sound.mute);
@@ -74,7 +66,7 @@ public class PropsTests : Game
     {
         City("realisticcityheli", 9);
         Host.Click("helihose");
-        Hold("heliup", 0.4f);
+        Host.Run("hold heliup 0.4");
         Assert.Equal(350, Find("WaterGun").transform.localEulerAngles.x, 0);
         Host.Wait(1);
         Assert.Equal(350, Find("WaterGun").transform.localEulerAngles.x, 0);

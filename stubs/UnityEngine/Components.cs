@@ -43,7 +43,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; }
     }
 
     public enum ForceMode { Impulse }
@@ -53,11 +53,10 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1;
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (!isKinematic) velocity += force / mass;
+            if (!isKinematic) velocity += force;
         }
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)

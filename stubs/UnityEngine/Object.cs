@@ -18,7 +18,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
         public static void Destroy(Object o) => Engine.Destroy(o);
-        public static void DontDestroyOnLoad(Object o) => ((o as Component)?.gameObject ?? (GameObject)o).keep = true;
+        public static void DontDestroyOnLoad(Object o) => ((GameObject)o).keep = true;
         public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Engine.Instantiate(original, position, rotation);
@@ -79,10 +79,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
 
@@ -97,7 +95,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
