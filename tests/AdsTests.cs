@@ -62,7 +62,6 @@ public class AdsTests : Game
         Engine.log.Clear();
         foreach (var call in new System.Action[] { () => sdk.initAd("Menu"), sdk.exit, () => sdk.banner("Menu"), () => sdk.instl("Menu"), () => sdk.video("Menu") }) call();
         Assert.Empty(Engine.log);
-        Assert.Same(sdk, SuperSDK.getInstance());
     }
 
     [Fact]

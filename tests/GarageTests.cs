@@ -65,6 +65,23 @@ public class GarageTests : Game
     }
 
     [Fact]
+    public void J10_CartoonTrucksWrapLeftAndAreBoughtAndSelectedUnderTheirOwnKeys()
+    {
+        Garage("cgarage", 2500);
+        Host.Click("left");
+        Assert.True(Shown("CartoonTruck2") && Shown("CartoonTruckProperties2") && !Shown("CartoonTruck0"));
+        Assert.Equal("价格 4000", TextOf("Price"));
+        Host.Click("left");
+        Host.Click("select");
+        Assert.Equal(500, Pref("COINPREFS"));
+        Assert.Equal(1, Pref("catuunprefs1"));
+        Assert.False(Shown("Lock"));
+        Host.Click("select");
+        Assert.Equal(1, Pref("csetuprefs"));
+        Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void J10_NotEnoughCoinsBuysNothingAndBackStoresNothing()
     {
         Garage("cgarage", 1999);
@@ -105,13 +122,14 @@ public class GarageTests : Game
     }
 
     [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    public void J11_TheRewardButtonIsHiddenWithoutRewardAds(int status)
+    [InlineData(0, false)]
+    [InlineData(1, false)]
+    [InlineData(3, true)]
+    public void J11_TheRewardButtonAndTheGarageAdComeWithRewardAds(int status, bool ads)
     {
         AdManager.displayStatus = status;
         Garage("rgarage");
-        Assert.False(Shown("reward"));
-        Assert.False(Logged("GarageAds)"));
+        Assert.Equal(ads, Shown("reward"));
+        Assert.Equal(ads, Logged("GarageAds)"));
     }
 }

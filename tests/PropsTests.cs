@@ -46,11 +46,11 @@ public class PropsTests : Game
         var barrel = Find("WaterGun").transform;
         Host.Run("hold up 1");
         Assert.Equal(335, barrel.localEulerAngles.x, 0);
-        Host.Run("hold up 1");
+        Host.Run("hold up 0.9");
         Assert.Equal(315, barrel.localEulerAngles.x, 2);
         Host.Run("hold down 1");
         Assert.Equal(340, barrel.localEulerAngles.x, 0);
-        Host.Run("hold down 1");
+        Host.Run("hold down 0.77");
         Assert.Equal(359, barrel.localEulerAngles.x, 2);
 
         var emitter = Find("Water").GetComponent<EllipsoidParticleEmitter>();
@@ -199,10 +199,13 @@ public class PropsTests : Game
         Host.Wait(1.1f);
         Assert.Equal(player.transform, changer.transform.parent);
         Assert.Equal(7, changer.transform.position.x);
-        Assert.Null(child.transform.parent);
-        Host.Wait(2);
+        Host.Wait(1.8f);
+        Assert.True(info.gameObject.activeSelf);
+        Host.Wait(0.2f);
         Assert.False(info.gameObject.activeSelf);
-        Host.Wait(2);
+        Host.Wait(1.8f);
+        Assert.Null(child.transform.parent);
+        Host.Wait(0.2f);
         Assert.Equal(player.transform, child.transform.parent);
     }
 

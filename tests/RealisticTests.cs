@@ -194,7 +194,9 @@ public class RealisticTests : Game
         City(2);
         Host.Wait(6);
         Host.Click("closewc2");
-        Host.Wait(66);
+        Host.Wait(5 + 59.9f);
+        Assert.False(Shown("LevelFailedPanel"));
+        Host.Wait(0.2f);
         Assert.True(Shown("LevelFailedPanel"));
         Assert.Equal(0, Player.GetComponent<RCCCarControllerV2>().maxEngineSoundVolume);
     }
