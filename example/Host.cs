@@ -38,8 +38,8 @@ public static partial class Host
             case "click": Click(arg); break;
             case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "hold":
-                var (name, seconds) = (arg.Substring(0, Math.Max(0, arg.LastIndexOf(' '))), arg.Substring(arg.LastIndexOf(' ') + 1));
-                Hold(name, float.Parse(seconds, CultureInfo.InvariantCulture)); break;
+                int at = arg.LastIndexOf(' ');
+                Hold(arg.Substring(0, Math.Max(0, at)), float.Parse(arg.Substring(at + 1), CultureInfo.InvariantCulture)); break;
             case "spray": Spray(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "enter": Enter(arg); break;
             case "key" when arg == "escape": Engine.PressKey(KeyCode.Escape); Wait(Frame); break;
