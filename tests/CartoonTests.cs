@@ -11,7 +11,6 @@ public class CartoonTests : Game
         Load("cartooncity");
     }
 
-    static string Briefing => TextOf("BriefingText");
     static LevelC Level => One<LevelC>();
     static RCCCarControllerV2 Truck => GameObject.FindWithTag("Player").GetComponent<RCCCarControllerV2>();
 

@@ -37,6 +37,7 @@ public abstract class Game : System.IDisposable
     protected static GameObject Find(string name) => Host.Active().FirstOrDefault(g => g.name == name);
     protected static bool Shown(string name) => Find(name) != null;
     protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
+    protected static string Briefing => TextOf("BriefingText");
     protected static T One<T>() where T : Component => Host.Active().Select(g => g.GetComponent<T>()).First(c => c != null);
     protected static int Pref(string key) => PlayerPrefs.GetInt(key);
     protected static bool Logged(string part) => Engine.log.Any(l => l.Contains(part));

@@ -15,7 +15,6 @@ public class RealisticTests : Game
         Load(helicopter == 1 ? "realisticcityheli" : "realisticcity");
     }
 
-    static string Briefing => TextOf("BriefingText");
     static LevelR Level => One<LevelR>();
     static RealisticCityMainController Main => One<RealisticCityMainController>();
     static GameObject Player => GameObject.FindWithTag("Player");
