@@ -13,6 +13,7 @@ public class ArrowScript : MonoBehaviour {
     }
 	// Update is called once per frame
 	void Update () {
-     transform.LookAt(destination.transform);
+     if (destination != null)
+         transform.LookAt(destination.transform);
 	}
 }

@@ -11,8 +11,8 @@ public class CameraController : MonoBehaviour {
     int positionCounter;
 	void Start () {
         positionCounter = 0;
-        // The tagged objects are looked up after one second; a button press before that uses null
-        // references.
+        // The tagged objects are looked up after one second; a button press before that does
+        // nothing.
         Invoke ("gettingCameraPosition", 1f);
     }
     void gettingCameraPosition()
@@ -37,6 +37,8 @@ public class CameraController : MonoBehaviour {
 	}
     public void cameraButtonClick()
     {
+        if (PlayerTruck == null)
+            return;
         if(positionCounter == 0)
         {
             positionCounter = 1;

@@ -244,6 +244,7 @@ public class GarageController : MonoBehaviour {
         onRewardFail.SetActive(false);
         onRewardSuccess.SetActive(false);
         onRewardClick.SetActive(true);
+        timerClick = timerFail = timerSuccess = 0;
         SuperSDK.getInstance().instl(this.transform.name);
 
     }

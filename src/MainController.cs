@@ -124,6 +124,9 @@ public class MainController : MonoBehaviour {
 
 	public void showlevelCompleteDialogue(){
 
+		if (levelFailedPanel.activeSelf)
+			return;
+
 		levelCompletePanel.SetActive (true);
 
 		// closing all sounds on win or level fail...
@@ -323,11 +326,13 @@ public class MainController : MonoBehaviour {
 		if (!counterStopped) {
 			currentLevelTimer -= Time.deltaTime;
 			if (currentLevelTimer > 0) {
-				// Runs while time is left; once it reaches zero the failed panel is set active
-				// again every frame.
+				// Runs while time is left; once it reaches zero the level fails once and the
+				// countdown stops without the win sound.
 				levelTimerText.text = string.Format ("Time: {000}" ,(int)currentLevelTimer );
 			} else {
-				levelFailedPanel.SetActive (true);
+				timeroff = false;
+				stopCountDownTimer ();
+				showLevelFailedDialogue ();
 			}
 
 		}

@@ -78,8 +78,6 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
             TouchCanvas.SetActive(false);
             FireHose.SetActive(false);
             mainCamera.GetComponent<RCCCarCamera>().enabled = true;
-            // The canvas is turned off and then on again, so it always ends active.
-            TouchCanvas.SetActive(true);
             // Unparented so the chase camera can move it freely again.
             mainCamera.transform.parent = null;
             num = 0;

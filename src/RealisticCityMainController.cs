@@ -135,6 +135,8 @@ public class RealisticCityMainController : MonoBehaviour {
 
 	public void showlevelCompleteDialogue()  // level complete panel is showing here...
 	{
+		if (levelFailedPanel.activeSelf)
+			return;
         levelCompletePanel.SetActive(true);
 		SuperSDK.getInstance().instl(transform.name);
 
@@ -314,8 +316,10 @@ public void controllerButtonClick(Button B)     // Player controls here...
 				// In {000} the zeros are the argument index, not padding, so 7 seconds shows as 7.
 				levelTimerText.text = string.Format ("时间: {000}", (int)currentLevelTimer);
 			} else {
-				levelFailedPanel.SetActive (true);	
-				SuperSDK.getInstance().instl(transform.name);
+				// Out of time: the level fails once and the countdown stops without the win sound.
+				timeroff = false;
+				stopCountDownTimer ();
+				showLevelFailedDialogue ();
             }
 		} else {
 			// timeroff limits the sound and the percentage save to a single frame; the timer text

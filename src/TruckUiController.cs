@@ -29,6 +29,7 @@ public class TruckUiController : MonoBehaviour
     if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
     {
       this.truckSirenAudioSource.mute = false;
+      this.sirenIsOn = true;
       this.carsoundOn();
     }
     else

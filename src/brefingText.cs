@@ -261,7 +261,7 @@ public class brefingText : MonoBehaviour {
 			brefingtext = "早安官，这是所有消防员的月度培训，为培训做好准备";
 			break;
 		case 13000:
-			brefingtext = "早安官，日子似乎很平静”;\n";
+			brefingtext = "早安官，日子似乎很平静";
 			break;
 		case 14000:
 			brefingtext = "早安官，这是所有消防员的月度培训，为培训做好准备";

@@ -169,10 +169,10 @@ public class mainMenuController : MonoBehaviour
         backgroundmusicAudioSource = backgroundMusicGameObject.GetComponent<AudioSource>();
         sirenAudioSource = sirenGameObject.GetComponent<AudioSource>();
         // 0, the default for an unset key, means sound on. 1 mutes music and siren and sets the
-        // global listener volume to 0.
+        // global listener volume to 0. The music stays muted while the music setting is off.
         if (PlayerPrefs.GetInt(soundPrefs) == 0)
         {
-            backgroundmusicAudioSource.mute = false;
+            backgroundmusicAudioSource.mute = PlayerPrefs.GetInt(musicPrefs) == 1;
             sirenAudioSource.mute = false;
             soundon.SetActive(true);
             soundoff.SetActive(false);
@@ -186,6 +186,8 @@ public class mainMenuController : MonoBehaviour
             soundon.SetActive(false);
             soundoff.SetActive(true);
         }
+        musicon.SetActive(PlayerPrefs.GetInt(musicPrefs) == 0);
+        musicoff.SetActive(PlayerPrefs.GetInt(musicPrefs) == 1);
     }
 
     void showingStars()
@@ -439,7 +441,7 @@ public class mainMenuController : MonoBehaviour
                 soundoff.SetActive(false);
                 PlayerPrefs.SetInt(soundPrefs, 0);
                 AudioListener.volume = 1;
-                backgroundmusicAudioSource.mute = false;
+                backgroundmusicAudioSource.mute = PlayerPrefs.GetInt(musicPrefs) == 1;
                 sirenAudioSource.mute = false;
                 break;
 
@@ -454,13 +456,17 @@ public class mainMenuController : MonoBehaviour
                 sirenAudioSource.mute = true;
                 break;
 
+            // The listener and the siren come back only while sound is on.
             case "musicoff":
                 musicon.SetActive(true);
                 musicoff.SetActive(false);
                 PlayerPrefs.SetInt(musicPrefs, 0);
                 backgroundmusicAudioSource.mute = false;
-                AudioListener.volume = 1;
-                sirenAudioSource.mute = false;
+                if (PlayerPrefs.GetInt(soundPrefs) == 0)
+                {
+                    AudioListener.volume = 1;
+                    sirenAudioSource.mute = false;
+                }
                 break;
 
             case "steering":

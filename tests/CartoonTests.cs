@@ -194,6 +194,14 @@ public class CartoonTests : Game
         Assert.False(Shown("LevelFailedPanel"));
         Host.Wait(1);
         Assert.True(Shown("LevelFailedPanel"));
+        Assert.True(Find("GameLoseSound").GetComponent<AudioSource>().isPlaying);
+        Assert.False(Find("FireExtinguishedSound").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(0, Truck.maxEngineSoundVolume);
+        // A hurdle cleared after the failure wins nothing.
+        Level.levelCompleteFunc(Level.Hurdles);
+        Host.Wait(2.1f);
+        Assert.False(Shown("LevelCompletePanel"));
+        Assert.Equal(0, Pref("COINPREFS"));
     }
 
     [Fact]

@@ -82,11 +82,17 @@ public class MenuTests : Game
         Assert.True(Find("BackgroundMusic").GetComponent<AudioSource>().mute);
         Assert.False(Find("Siren").GetComponent<AudioSource>().mute);
         Host.Click("settings");
+        Assert.True(Shown("musicoff") && !Shown("musicon"));
         Host.Click("soundon");
-        Load("mainmenu");
+        Menu();
         Assert.Equal(0, AudioListener.volume);
         Assert.True(Find("Siren").GetComponent<AudioSource>().mute);
         Assert.True(One<mainMenuController>().soundoff.activeSelf);
+        // Music back on leaves the sound off.
+        Host.Click("settings");
+        Host.Click("musicoff");
+        Assert.Equal(0, AudioListener.volume);
+        Assert.True(Find("Siren").GetComponent<AudioSource>().mute);
     }
 
     [Fact]

@@ -89,7 +89,6 @@ public class PropsTests : Game
         Assert.Equal(0.51f, rcc.maxEngineSoundVolume);
         Assert.True(rcc.useAccelerometerForSteer);
         ui.SirenButtonClick();
-        ui.SirenButtonClick();
         Assert.True(siren.mute);
         ui.controllerButtonClick(ui.steeringButton.GetComponent<Button>());
         Assert.True(ui.moveButton.activeSelf && !ui.steeringButton.activeSelf);

@@ -183,12 +183,19 @@ public class RealisticTests : Game
     [Fact]
     public void J20_FailureByTimeOrAnUnansweredCall()
     {
+        AdManager.displayStatus = 1;
         City(9);
         StartMission();
         Host.Wait(239);
         Assert.False(Shown("LevelFailedPanel"));
         Host.Wait(1);
         Assert.True(Shown("LevelFailedPanel"));
+        Assert.True(Find("GameLoseSound").GetComponent<AudioSource>().isPlaying);
+        Assert.False(Find("FireExtinguishedSound").GetComponent<AudioSource>().isPlaying);
+        Finish();
+        Assert.Single(Engine.log, l => l.Contains("instl("));
+        Assert.False(Shown("LevelCompletePanel"));
+        Assert.Equal(0, Pref("COINPREFS"));
 
         City(2);
         Host.Wait(6);
@@ -259,7 +266,7 @@ public class RealisticTests : Game
         Host.Click("hose");
         Assert.True(Camera.GetComponent<RCCCarCamera>().enabled);
         Assert.Null(Camera.parent);
-        Assert.False(Shown("FireHose"));
+        Assert.False(Shown("FireHose") || Shown("TouchCanvas"));
     }
 
     [Fact]

@@ -30,7 +30,8 @@ namespace com.brirevio.ad
 				// The using blocks release each JNI reference right after the call.
 				using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
-						using (AndroidJavaObject ob = new AndroidJavaClass ("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject> ("getInstance")) {
+						using (AndroidJavaClass ad = new AndroidJavaClass ("com.brirevio.ad.ADManager"))
+						using (AndroidJavaObject ob = ad.CallStatic<AndroidJavaObject> ("getInstance")) {
 							ob.Call ("init", activity, callbackObjectName);
 							Debug.Log ("init  start");
 						}
@@ -44,7 +45,8 @@ namespace com.brirevio.ad
 			if (Application.platform == RuntimePlatform.Android) {
 				using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
-						using (AndroidJavaObject ob = new AndroidJavaClass ("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject> ("getInstance")) {
+						using (AndroidJavaClass ad = new AndroidJavaClass ("com.brirevio.ad.ADManager"))
+						using (AndroidJavaObject ob = ad.CallStatic<AndroidJavaObject> ("getInstance")) {
 							ob.Call ("onExit", activity);
 							Debug.Log ("onExit start");
 						}
@@ -61,7 +63,8 @@ namespace com.brirevio.ad
             if (Application.platform == RuntimePlatform.Android) {
 				using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
-						using (AndroidJavaObject ob = new AndroidJavaClass ("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject> ("getInstance")) {
+						using (AndroidJavaClass ad = new AndroidJavaClass ("com.brirevio.ad.ADManager"))
+						using (AndroidJavaObject ob = ad.CallStatic<AndroidJavaObject> ("getInstance")) {
 							ob.Call ("instl", activity, callbackObjectName);
 							Debug.Log ("instl start");
 						}
@@ -78,7 +81,8 @@ namespace com.brirevio.ad
 			if (Application.platform == RuntimePlatform.Android) {
 				using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
-						using (AndroidJavaObject ob = new AndroidJavaClass ("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject> ("getInstance")) {
+						using (AndroidJavaClass ad = new AndroidJavaClass ("com.brirevio.ad.ADManager"))
+						using (AndroidJavaObject ob = ad.CallStatic<AndroidJavaObject> ("getInstance")) {
 							ob.Call ("video", activity, callbackObjectName);
 							Debug.Log ("video  start");
 						}
@@ -92,7 +96,8 @@ namespace com.brirevio.ad
 			if (Application.platform == RuntimePlatform.Android) {
 				using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
-						using (AndroidJavaObject ob = new AndroidJavaClass ("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject> ("getInstance")) {
+						using (AndroidJavaClass ad = new AndroidJavaClass ("com.brirevio.ad.ADManager"))
+						using (AndroidJavaObject ob = ad.CallStatic<AndroidJavaObject> ("getInstance")) {
 							ob.Call ("banner", activity, callbackObjectName);
 							Debug.Log ("banner  start");
 						}
