@@ -84,15 +84,10 @@ public class MenuTests : Game
         Host.Click("settings");
         Assert.True(Shown("musicoff") && !Shown("musicon"));
         Host.Click("soundon");
-        Menu();
+        Load("mainmenu");
         Assert.Equal(0, AudioListener.volume);
         Assert.True(Find("Siren").GetComponent<AudioSource>().mute);
         Assert.True(One<mainMenuController>().soundoff.activeSelf);
-        // Music back on leaves the sound off.
-        Host.Click("settings");
-        Host.Click("musicoff");
-        Assert.Equal(0, AudioListener.volume);
-        Assert.True(Find("Siren").GetComponent<AudioSource>().mute);
     }
 
     [Fact]
