@@ -137,13 +137,13 @@ public class MainController : MonoBehaviour {
 		}
 
 		// A level is only unlocked when the one just won is the highest unlocked one; replaying
-		// older levels changes nothing.
+		// older levels changes nothing, and level 15 has no next level to unlock.
 		if (PlayerPrefs.GetInt (unlockedLevelNo) == loadedLevelNo) {
 
 			if (PlayerPrefs.GetInt (unlockedLevelNo) == 2 && loadedLevelNo == 2) {
 			}
 			
-			if (levelCompleted) {
+			if (levelCompleted && loadedLevelNo < 15) {
 				PlayerPrefs.SetInt (unlockedLevelNo, PlayerPrefs.GetInt (unlockedLevelNo) + 1);
 				Debug.Log(PlayerPrefs.GetInt (unlockedLevelNo));
 				levelCompleted = false;

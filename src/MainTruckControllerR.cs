@@ -113,9 +113,8 @@ public class MainTruckControllerR : MonoBehaviour
     if (!(C.gameObject.tag == "Hurdle"))
       return;
     this.healthBar.fillAmount -= 0.05f;
-    // Fails the level only on an exact 0.0; after repeated 0.05 float steps the bar may never hit
-    // exactly 0.0, so this branch may not trigger.
-    if ((double) this.healthBar.fillAmount != 0.0)
+    // Float steps of 0.05 and 0.2 can leave a tiny remainder, so under 0.01 counts as empty.
+    if ((double) this.healthBar.fillAmount >= 0.01)
       return;
     this.mainController.GetComponent<RealisticCityMainController>().showLevelFailedDialogue();
   }
@@ -134,7 +133,7 @@ public class MainTruckControllerR : MonoBehaviour
     if (C.gameObject.tag == "Hurdle")
     {
       this.healthBar.fillAmount -= 0.2f;
-      if ((double) this.healthBar.fillAmount <= 0.0)
+      if ((double) this.healthBar.fillAmount < 0.01)
         this.mainController.GetComponent<RealisticCityMainController>().showLevelFailedDialogue();
     }
     if (C.gameObject.name == "minewarning")

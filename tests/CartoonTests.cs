@@ -183,6 +183,10 @@ public class CartoonTests : Game
         One<MainController>().showlevelCompleteDialogue();
         One<MainController>().showlevelCompleteDialogue();
         Assert.Equal(4, Pref("unlockedLevelNo"));
+        PlayerPrefs.SetInt("unlockedLevelNo", 15);
+        City(15);
+        One<MainController>().showlevelCompleteDialogue();
+        Assert.Equal(15, Pref("unlockedLevelNo"));
     }
 
     [Fact]
