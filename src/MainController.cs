@@ -284,6 +284,9 @@ public class MainController : MonoBehaviour {
 	public void showLevelFailedDialogue(){
 
 		levelFailedPanel.SetActive (true);
+		// A failure ends the countdown, without the win sound and the time share.
+		timeroff = false;
+		stopCountDownTimer ();
 
 		if(PlayerPrefs.GetInt (soundPrefs) == 0){
 			gameLoseSoundGameObject.gameObject.GetComponent<AudioSource> ().Play();
@@ -326,12 +329,9 @@ public class MainController : MonoBehaviour {
 		if (!counterStopped) {
 			currentLevelTimer -= Time.deltaTime;
 			if (currentLevelTimer > 0) {
-				// Runs while time is left; once it reaches zero the level fails once and the
-				// countdown stops without the win sound.
+				// Runs while time is left; once it reaches zero the level fails.
 				levelTimerText.text = string.Format ("Time: {000}" ,(int)currentLevelTimer );
 			} else {
-				timeroff = false;
-				stopCountDownTimer ();
 				showLevelFailedDialogue ();
 			}
 

@@ -221,6 +221,9 @@ public void controllerButtonClick(Button B)     // Player controls here...
     public void showLevelFailedDialogue() // level complete failed panel is showing here...
 	{
 		levelFailedPanel.SetActive (true);
+		// A failure ends the countdown, without the win sound and the time share.
+		timeroff = false;
+		stopCountDownTimer ();
 		SuperSDK.getInstance().instl(transform.name);
 		if (PlayerPrefs.GetInt (soundPrefs) == 0) 
 		{
@@ -316,9 +319,6 @@ public void controllerButtonClick(Button B)     // Player controls here...
 				// In {000} the zeros are the argument index, not padding, so 7 seconds shows as 7.
 				levelTimerText.text = string.Format ("时间: {000}", (int)currentLevelTimer);
 			} else {
-				// Out of time: the level fails once and the countdown stops without the win sound.
-				timeroff = false;
-				stopCountDownTimer ();
 				showLevelFailedDialogue ();
             }
 		} else {

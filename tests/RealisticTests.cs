@@ -211,12 +211,15 @@ public class RealisticTests : Game
     public void J20_HurdleTriggersTakeMoreHealthThanCollisions()
     {
         City(2);
-        Host.Wait(0.1f);
+        StartMission();
         for (int i = 0; i < 4; i++) Host.Enter("cone");
         Assert.Equal(0.2f, GameObject.FindWithTag("HealthBar").GetComponent<UnityEngine.UI.Image>().fillAmount, 4);
         Assert.False(Shown("LevelFailedPanel"));
         for (int i = 0; i < 2; i++) Host.Enter("cone");
         Assert.True(Shown("LevelFailedPanel"));
+        // The failure stops the countdown.
+        Host.Wait(Host.Frame);
+        Assert.False(Shown("Timer"));
 
         City(2);
         Host.Wait(0.1f);
