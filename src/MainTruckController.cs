@@ -19,7 +19,7 @@ public class MainTruckController : MonoBehaviour
   private void Start()
   {
     this.mainController = GameObject.FindWithTag("mainController");
-    this.healthBar = GameObject.FindWithTag("HealthBar").gameObject.GetComponent<Image>();
+    this.healthBar = GameObject.FindWithTag("HealthBar").GetComponent<Image>();
     // First run is 3 seconds in, then every 3 seconds, so the stored value can lag the bar by up
     // to 3 seconds.
     this.InvokeRepeating("calculatingHealthfunc", 3f, 3f);
@@ -28,7 +28,7 @@ public class MainTruckController : MonoBehaviour
     this.Invoke("getLevelControllerGameObject", 1f);
     // A soundPreferences value of 0 means sound on; a missing key also reads as 0, so sound
     // defaults to on.
-    if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
+    if (PlayerPrefs.GetInt(soundPrefs) == 0)
       this.carsoundOn();
     else
       this.carsound();
@@ -47,18 +47,18 @@ public class MainTruckController : MonoBehaviour
   {
     // Each branch sets both flags, so switching modes never leaves tilt and wheel enabled
     // together.
-    if (PlayerPrefs.GetInt("vehicleController") == 0)
+    if (PlayerPrefs.GetInt(vehicleController) == 0)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = true;
     }
-    if (PlayerPrefs.GetInt("vehicleController") == 1)
+    if (PlayerPrefs.GetInt(vehicleController) == 1)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
     }
     // Any value other than 0, 1 or 2 leaves both flags as they were.
-    if (PlayerPrefs.GetInt("vehicleController") != 2)
+    if (PlayerPrefs.GetInt(vehicleController) != 2)
       return;
     this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
     this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
@@ -98,11 +98,11 @@ public class MainTruckController : MonoBehaviour
   /// </summary>
   private void OnCollisionEnter(Collision C)
   {
-    if (!(C.gameObject.tag == "Hurdle"))
+    if (C.gameObject.tag != "Hurdle")
       return;
     this.healthBar.fillAmount -= 0.05f;
     // Uses <= 0 because float steps of 0.05 may not land exactly on zero.
-    if ((double) this.healthBar.fillAmount > 0.0)
+    if (this.healthBar.fillAmount > 0)
       return;
     this.mainController.GetComponent<MainController>().showLevelFailedDialogue();
   }
@@ -116,30 +116,30 @@ public class MainTruckController : MonoBehaviour
     if (C.gameObject.tag == "Hurdle")
     {
       this.healthBar.fillAmount -= 0.05f;
-      if ((double) this.healthBar.fillAmount <= 0.0)
+      if (this.healthBar.fillAmount <= 0)
         this.mainController.GetComponent<MainController>().showLevelFailedDialogue();
     }
     if (C.gameObject.name == "minewarning")
     {
       // Destroying the trigger object stops the hint from firing again.
-      Object.Destroy((Object) C.gameObject);
+      Object.Destroy(C.gameObject);
       this.levelController.GetComponent<LevelC>().sendMessageToBrefing(6568, 1);
     }
     if (C.gameObject.name == "conehit")
     {
-      Object.Destroy((Object) C.gameObject);
+      Object.Destroy(C.gameObject);
       this.levelController.GetComponent<LevelC>().sendMessageToBrefing(6567, 1);
     }
     if (C.gameObject.name == "smess")
     {
-      Object.Destroy((Object) C.gameObject);
+      Object.Destroy(C.gameObject);
       this.levelController.GetComponent<LevelC>().sendMessageToBrefing(6566, 1);
     }
     // Only the "changecamera" hint is left past this point, so the method returns for any other
     // name.
-    if (!(C.gameObject.name == "changecamera"))
+    if (C.gameObject.name != "changecamera")
       return;
-    Object.Destroy((Object) C.gameObject);
+    Object.Destroy(C.gameObject);
     this.levelController.GetComponent<LevelC>().sendMessageToBrefing(6569, 1);
   }
 
@@ -152,6 +152,6 @@ public class MainTruckController : MonoBehaviour
     this.calculatingHealth = 1f - this.healthBar.fillAmount;
     this.calculatingHealth *= 100f;
     this.finalhealth = (int) this.calculatingHealth;
-    PlayerPrefs.SetInt("REMAININGHEALTH", this.finalhealth);
+    PlayerPrefs.SetInt(remainingHealth, this.finalhealth);
   }
 }

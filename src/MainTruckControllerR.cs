@@ -34,7 +34,7 @@ public class MainTruckControllerR : MonoBehaviour
     {
     }
     this.mainController = GameObject.FindWithTag("mainController");
-    this.healthBar = GameObject.FindWithTag("HealthBar").gameObject.GetComponent<Image>();
+    this.healthBar = GameObject.FindWithTag("HealthBar").GetComponent<Image>();
     this.InvokeRepeating("calculatingHealthfunc", 3f, 3f);
     this.Invoke("getLevelControllerGameObject", 1f);
     // The lights in lightGameObjectsToBlink start animating 10 seconds after Start; routerLights
@@ -42,12 +42,9 @@ public class MainTruckControllerR : MonoBehaviour
     this.Invoke("turnOnRouterLights", 10f);
     // The object named "HelicopterModel" skips the sound and steering setup, which reads
     // RCCCarControllerV2 from this object.
-    if (this.gameObject.name == "HelicopterModel")
+    if (this.gameObject.name != "HelicopterModel")
     {
-    }
-    else
-    {
-      if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
+      if (PlayerPrefs.GetInt(soundPrefs) == 0)
         this.carsoundOn();
       else
         this.carsound();
@@ -63,17 +60,17 @@ public class MainTruckControllerR : MonoBehaviour
 
   private void TruckControlls()
   {
-    if (PlayerPrefs.GetInt("vehicleController") == 0)
+    if (PlayerPrefs.GetInt(vehicleController) == 0)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = true;
     }
-    if (PlayerPrefs.GetInt("vehicleController") == 1)
+    if (PlayerPrefs.GetInt(vehicleController) == 1)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
     }
-    if (PlayerPrefs.GetInt("vehicleController") != 2)
+    if (PlayerPrefs.GetInt(vehicleController) != 2)
       return;
     this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
     this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
@@ -110,11 +107,11 @@ public class MainTruckControllerR : MonoBehaviour
   /// </summary>
   private void OnCollisionEnter(Collision C)
   {
-    if (!(C.gameObject.tag == "Hurdle"))
+    if (C.gameObject.tag != "Hurdle")
       return;
     this.healthBar.fillAmount -= 0.05f;
     // Float steps of 0.05 and 0.2 can leave a tiny remainder, so under 0.01 counts as empty.
-    if ((double) this.healthBar.fillAmount >= 0.01)
+    if (this.healthBar.fillAmount >= 0.01)
       return;
     this.mainController.GetComponent<RealisticCityMainController>().showLevelFailedDialogue();
   }
@@ -122,7 +119,7 @@ public class MainTruckControllerR : MonoBehaviour
   public void turnOnRouterLights()
   {
     foreach (GameObject routerLight in this.lightGameObjectsToBlink)
-      routerLight.gameObject.GetComponent<Animator>().enabled = true;
+      routerLight.GetComponent<Animator>().enabled = true;
   }
 
   /// <summary>
@@ -133,24 +130,24 @@ public class MainTruckControllerR : MonoBehaviour
     if (C.gameObject.tag == "Hurdle")
     {
       this.healthBar.fillAmount -= 0.2f;
-      if ((double) this.healthBar.fillAmount < 0.01)
+      if (this.healthBar.fillAmount < 0.01)
         this.mainController.GetComponent<RealisticCityMainController>().showLevelFailedDialogue();
     }
     if (C.gameObject.name == "minewarning")
     {
-      Object.Destroy((Object) C.gameObject);
+      Object.Destroy(C.gameObject);
       this.levelController.GetComponent<LevelR>().sendMessageToBrefing(6568, 1);
     }
     if (C.gameObject.name == "conehit")
     {
-      Object.Destroy((Object) C.gameObject);
+      Object.Destroy(C.gameObject);
       this.levelController.GetComponent<LevelR>().sendMessageToBrefing(6567, 1);
     }
     // The fire tutorial hint reuses the message code 6566 that MainTruckController sends for
     // "smess".
-    if (!(C.gameObject.name == "firetutorial"))
+    if (C.gameObject.name != "firetutorial")
       return;
-    Object.Destroy((Object) C.gameObject);
+    Object.Destroy(C.gameObject);
     this.levelController.GetComponent<LevelR>().sendMessageToBrefing(6566, 1);
   }
 
@@ -163,6 +160,6 @@ public class MainTruckControllerR : MonoBehaviour
     this.calculatingHealth = 1f - this.healthBar.fillAmount;
     this.calculatingHealth *= 100f;
     this.finalhealth = (int) this.calculatingHealth;
-    PlayerPrefs.SetInt("REMAININGHEALTH", this.finalhealth);
+    PlayerPrefs.SetInt(remainingHealth, this.finalhealth);
   }
 }

@@ -26,7 +26,7 @@ public class TruckUiController : MonoBehaviour
     this.truckSirenAudioSource = this.TruckSirenGameObject.GetComponent<AudioSource>();
     this.sirenIsOn = false;
     this.truckSirenAudioSource.mute = true;
-    if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
+    if (PlayerPrefs.GetInt(soundPrefs) == 0)
     {
       this.truckSirenAudioSource.mute = false;
       this.sirenIsOn = true;
@@ -34,7 +34,7 @@ public class TruckUiController : MonoBehaviour
     }
     else
       this.carsound();
-    if ((double) PlayerPrefs.GetInt("musicPreferences") == 0.0)
+    if (PlayerPrefs.GetInt(musicPrefs) == 0)
       this.backgroundMusicAudioSource.mute = false;
     else
       this.backgroundMusicAudioSource.mute = true;
@@ -47,26 +47,26 @@ public class TruckUiController : MonoBehaviour
   /// </summary>
   public void controllerButtonClick(Button B)
   {
-    switch (((Object) B).name)
+    switch (B.name)
     {
       case "Tilt":
         this.tiltButton.SetActive(false);
         this.steeringButton.SetActive(true);
         // The saved mode carries over to later scenes, since the truck controllers read the same
         // key at Start.
-        PlayerPrefs.SetInt("vehicleController", 0);
+        PlayerPrefs.SetInt(vehicleController, 0);
         this.TruckControlls();
         break;
       case "handle":
         this.steeringButton.SetActive(false);
         this.moveButton.SetActive(true);
-        PlayerPrefs.SetInt("vehicleController", 2);
+        PlayerPrefs.SetInt(vehicleController, 2);
         this.TruckControlls();
         break;
       case "move":
         this.moveButton.SetActive(false);
         this.tiltButton.SetActive(true);
-        PlayerPrefs.SetInt("vehicleController", 1);
+        PlayerPrefs.SetInt(vehicleController, 1);
         this.TruckControlls();
         break;
     }
@@ -74,17 +74,17 @@ public class TruckUiController : MonoBehaviour
 
   private void TruckControlls()
   {
-    if (PlayerPrefs.GetInt("vehicleController") == 0)
+    if (PlayerPrefs.GetInt(vehicleController) == 0)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = true;
     }
-    if (PlayerPrefs.GetInt("vehicleController") == 1)
+    if (PlayerPrefs.GetInt(vehicleController) == 1)
     {
       this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
       this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
     }
-    if (PlayerPrefs.GetInt("vehicleController") != 2)
+    if (PlayerPrefs.GetInt(vehicleController) != 2)
       return;
     this.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
     this.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
@@ -125,7 +125,7 @@ public class TruckUiController : MonoBehaviour
   /// </summary>
   public void SirenButtonClick()
   {
-    if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
+    if (PlayerPrefs.GetInt(soundPrefs) == 0)
     {
       if (this.sirenIsOn)
       {
