@@ -154,7 +154,6 @@ public class MainController : MonoBehaviour {
 
 		calculatingStarsFunc();
 
-        int CoinTot = PlayerPrefs.GetInt(CoinsPrefs);
         // Each win adds 200 coins, shown and saved as the old total plus 200.
         CoinsText.text = Convert.ToString(PlayerPrefs.GetInt(CoinsPrefs) + 200);
         PlayerPrefs.SetInt(CoinsPrefs, PlayerPrefs.GetInt(CoinsPrefs) + 200);
@@ -250,33 +249,33 @@ public class MainController : MonoBehaviour {
 
 	void calculatingStarsFunc(){
 
-		int a = PlayerPrefs.GetInt (remainingHealth);
-		int b = PlayerPrefs.GetInt (calculatingTimePrefs);
+		int tempRemainingHealth = PlayerPrefs.GetInt (remainingHealth);
+		int tempCalculatingTime = PlayerPrefs.GetInt (calculatingTimePrefs);
 
-		int c ;
+		int stars ;
 		// Stars come from the percent of time left: 50 or more gives 3, 30–49 gives 2, less gives
 		// 1. E.g. 40s left of 100s is 40%, so 2 stars.
-		if (b >= 50) {
+		if (tempCalculatingTime >= 50) {
 			
-			c = 3;
+			stars = 3;
 
-		}else if (b >= 30 && b < 50) {
+		}else if (tempCalculatingTime >= 30 && tempCalculatingTime < 50) {
 			
-			c = 2;
+			stars = 2;
 
 		}else {
 			
-			c = 1;
+			stars = 1;
 
 		}
 
-		Debug.Log (c);
-		int d ;
+		Debug.Log (stars);
+		int adjustingLVL ;
 
-		d = loadedLevelNo - 1;
+		adjustingLVL = loadedLevelNo - 1;
 
 		// Stars are stored per level under a zero-based key, so level 1 writes suffix 0.
-		PlayerPrefs.SetInt (levelstarspreferences + d , c);
+		PlayerPrefs.SetInt (levelstarspreferences + adjustingLVL , stars);
 
 	}
 
@@ -348,7 +347,7 @@ public class MainController : MonoBehaviour {
 				
 				timeroff = false;
 				// For example, 45.6s left of a 60s level gives 76%.
-				float percentage = ((float)currentLevelTimer / LevelTime);
+				float percentage = currentLevelTimer / LevelTime;
 				percentage *= 100;
 				int val =Convert.ToInt32 (percentage);
 		

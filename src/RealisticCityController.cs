@@ -23,7 +23,7 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
 	/// 0 is the normal view and 1 is the hose view. The truck and helicopter toggles share it, and
 	/// heliCopterstartingFunction resets it to 0.
 	/// </summary>
-	int num;
+	int hoseView;
 
 	void Start () 
 	{
@@ -53,7 +53,7 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
         mainCamera.transform.position = heliCopterMainCameraFollowingPosition.transform.position;
         mainCamera.transform.rotation = heliCopterMainCameraFollowingPosition.transform.rotation;
 
-        num = 0;
+        hoseView = 0;
     }
     public void truckStartingFunction ()
     {
@@ -65,13 +65,13 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
     }
   public void TruckFireHosebuttonClick()
     {
-		if (num == 0) {
+		if (hoseView == 0) {
             mainCamera.GetComponent<RCCCarCamera>().enabled = false;
             mainCamera.transform.parent = fireTruckWaterHosePosition.transform;
             mainCamera.transform.position = fireTruckWaterHosePosition.transform.position;
             FireHose.SetActive(true);
             TouchCanvas.SetActive(true);
-            num = 1;
+            hoseView = 1;
 		}
 		else
 		{
@@ -80,13 +80,13 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
             mainCamera.GetComponent<RCCCarCamera>().enabled = true;
             // Unparented so the chase camera can move it freely again.
             mainCamera.transform.parent = null;
-            num = 0;
+            hoseView = 0;
         }
     }
 
     public void HeliCopterFireHosebuttonClick()
     {
-        if (num == 0)
+        if (hoseView == 0)
         {
             // Kinematic holds the helicopter still while the hose is aimed.
             helicopterGameObject.GetComponent<Rigidbody>().isKinematic = true;
@@ -95,7 +95,7 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
             mainCamera.transform.position = heliCopterWaterHosePosition.transform.position;
             FireHose.SetActive(true);
             TouchCanvas.SetActive(true);
-            num = 1;
+            hoseView = 1;
         }
         else
         {
@@ -106,7 +106,7 @@ public class RealisticCityController : MonoBehaviour { // on Extinguisher rc lev
             mainCamera.transform.parent = heliCopterMainCameraParent.transform;
             mainCamera.transform.position = heliCopterMainCameraFollowingPosition.transform.position;
             mainCamera.transform.rotation = heliCopterMainCameraFollowingPosition.transform.rotation;
-            num = 0;
+            hoseView = 0;
         }
     }
 }

@@ -286,28 +286,28 @@ public void controllerButtonClick(Button B)     // Player controls here...
 	{   // starts initialization here
 		int tempRemainingHealth = PlayerPrefs.GetInt (remainingHealth);
 		int tempCalculatingTime = PlayerPrefs.GetInt (calculatingTimePrefs);
-		int tempSum;
+		int stars;
 		// At least 50% of the time left gives 3 stars, 30 to 49% gives 2, and anything less gives
 		// 1.
 		if (tempCalculatingTime >= 50) {
-			tempSum = 3;
+			stars = 3;
 		}
 		else if (tempCalculatingTime >= 30 && tempCalculatingTime < 50) {
-			tempSum = 2;
+			stars = 2;
 		}
 		else {
-			tempSum = 1;
+			stars = 1;
 		}
 		// The stars key is the prefix plus the zero-based index, so level 3 writes
 		// RealisticCITYSTARSPREFS2.
 		int adjustingLVL = loadedLevelNo - 1; 
 		if (PlayerPrefs.GetInt (helicopterLevelLoadPrefs) == 1) 
 		{
-			PlayerPrefs.SetInt (levelstarspreferencesHelicopter + adjustingLVL, tempSum);
+			PlayerPrefs.SetInt (levelstarspreferencesHelicopter + adjustingLVL, stars);
 		}
 		else if (PlayerPrefs.GetInt (helicopterLevelLoadPrefs) == 0) 
 		{
-			PlayerPrefs.SetInt (levelstarspreferencesRealistic + adjustingLVL, tempSum);
+			PlayerPrefs.SetInt (levelstarspreferencesRealistic + adjustingLVL, stars);
 		}
 	}
 	void countDownTimer()  // mission time is counting here...

@@ -9,8 +9,8 @@ public class WaterGunBaseControl : MonoBehaviour
   private const string soundPrefs = "soundPreferences";
   public float GunRotationSpeed = 0.2f;
   private Vector2 startPosition;
-  private float movedPositionY;
   private float movedPositionX;
+  private float movedPositionY;
   private Vector3 stationaryPosition;
   public GameObject waterGun;
   private const string levelNo = "levelToLoad";
@@ -26,7 +26,7 @@ public class WaterGunBaseControl : MonoBehaviour
     this.mainController = GameObject.Find("MainController");
     // Right half of the screen, measured when Start runs; a later resize or rotation is not picked
     // up.
-    this.touchScreenPart = new Rect((float) (Screen.width / 2), 0.0f, (float) (Screen.width / 2), (float) Screen.height);
+    this.touchScreenPart = new Rect(Screen.width / 2, 0.0f, Screen.width / 2, Screen.height);
   }
 
   private void Update()
@@ -39,24 +39,24 @@ public class WaterGunBaseControl : MonoBehaviour
   {
     // localEulerAngles.x comes back in 0 to 360, so aiming upward past 0 wraps to values near 360.
     float x = this.waterGun.transform.localEulerAngles.x;
-    float num = x - 25f * Time.deltaTime;
+    float angle = x - 25f * Time.deltaTime;
     // A result between 1 and 315 means the barrel rose past -45 (that is, 315), so it is clamped
     // at -45.
-    if ((double) num < 315.0 && (double) num > 1.0)
+    if (angle < 315.0 && angle > 1.0)
       this.waterGun.transform.localEulerAngles = new Vector3(-45f, 0.0f, 0.0f);
     else
-      this.waterGun.transform.localEulerAngles = new Vector3(num, 0.0f, 0.0f);
+      this.waterGun.transform.localEulerAngles = new Vector3(angle, 0.0f, 0.0f);
   }
 
   public void down()
   {
     float x = this.waterGun.transform.localEulerAngles.x;
-    float num = x + 25f * Time.deltaTime;
+    float angle = x + 25f * Time.deltaTime;
     // Past 359 the barrel is clamped at -1, i.e. just above level.
-    if ((double) num > 359.0)
+    if (angle > 359.0)
       this.waterGun.transform.localEulerAngles = new Vector3(-1f, 0.0f, 0.0f);
     else
-      this.waterGun.transform.localEulerAngles = new Vector3(num, 0.0f, 0.0f);
+      this.waterGun.transform.localEulerAngles = new Vector3(angle, 0.0f, 0.0f);
   }
 
   /// <summary>
@@ -70,7 +70,7 @@ public class WaterGunBaseControl : MonoBehaviour
     if (this.waterEmition)
     {
       this.waterParticles.GetComponent<EllipsoidParticleEmitter>().emit = true;
-      if ((double) PlayerPrefs.GetInt("soundPreferences") == 0.0)
+      if (PlayerPrefs.GetInt(soundPrefs) == 0)
         this.watergunAudioSource.mute = false;
     }
     else
@@ -95,11 +95,11 @@ public class WaterGunBaseControl : MonoBehaviour
             break;
           case TouchPhase.Moved:
             // Only horizontal drag turns the base; the vertical delta is stored but not used.
-            this.movedPositionY = touch.position.x - this.startPosition.x;
-            this.movedPositionX = touch.position.y - this.startPosition.y;
+            this.movedPositionX = touch.position.x - this.startPosition.x;
+            this.movedPositionY = touch.position.y - this.startPosition.y;
             // The offset is from the touch start, so holding a drag keeps turning the base each
             // frame; 100 pixels turns it 1 degree per frame.
-            this.gameObject.transform.Rotate(0.0f, -(this.movedPositionY * -0.01f), 0.0f);
+            this.gameObject.transform.Rotate(0.0f, this.movedPositionX * 0.01f, 0.0f);
             break;
           case TouchPhase.Stationary:
             // A still finger resets the start point, so the turning stops until it moves again.
