@@ -31,8 +31,7 @@ public class CameraController : MonoBehaviour {
             // Each frame covers a share of the remaining gap that depends on frame time, so the
             // camera eases in without exactly arriving. The rotation snaps at once.
             playerCamera.transform.position = Vector3.Lerp(playerCamera.transform.position, Camerapositions.transform.position, Time.deltaTime*2);
-            float distanece = Vector3.Distance(playerCamera.transform.position, Camerapositions.transform.position);
-            playerCamera.transform.eulerAngles = new Vector3(Camerapositions.transform.eulerAngles.x, Camerapositions.transform.eulerAngles.y, Camerapositions.transform.eulerAngles.z);
+            playerCamera.transform.eulerAngles = Camerapositions.transform.eulerAngles;
         }
 	}
     public void cameraButtonClick()

@@ -29,17 +29,14 @@ namespace UnityStandardAssets.Effects
             {
                 // Perlin noise stays roughly within 0 to 1, so intensity varies roughly between 0
                 // and 2.
-                m_Light.intensity = 2f*Mathf.PerlinNoise(m_Rnd + Time.time, m_Rnd + 1 + Time.time*1);
+                m_Light.intensity = 2f*Mathf.PerlinNoise(m_Rnd + Time.time, m_Rnd + 1 + Time.time);
                 // wobble the position of the light a bit, to make the effect a little more realistic
-                var perlNoise = (Mathf.PerlinNoise(m_Rnd + (Time.time*2), (m_Rnd + 1 + Time.time*2)) - 0.5f);
-                var perlNoise1 = (Mathf.PerlinNoise(m_Rnd + 2 + Time.time*2, (m_Rnd + 3 + Time.time*2)) - 0.5f);
-                var perlNoise2 = (Mathf.PerlinNoise(m_Rnd + 4 + Time.time*2, (m_Rnd + 5 + Time.time*2)) - 0.5f);
-                float xpos = perlNoise;
-                float ypos = perlNoise1;
-                float zpos = perlNoise2;
+                float xpos = Mathf.PerlinNoise(m_Rnd + Time.time*2, m_Rnd + 1 + Time.time*2) - 0.5f;
+                float ypos = Mathf.PerlinNoise(m_Rnd + 2 + Time.time*2, m_Rnd + 3 + Time.time*2) - 0.5f;
+                float zpos = Mathf.PerlinNoise(m_Rnd + 4 + Time.time*2, m_Rnd + 5 + Time.time*2) - 0.5f;
                 // Each axis offset is noise minus 0.5, so the light stays within about half a unit
                 // of a point one unit above its parent.
-                transform.localPosition = Vector3.up + (new Vector3(xpos, ypos, zpos)*1);
+                transform.localPosition = Vector3.up + new Vector3(xpos, ypos, zpos);
             }
         }
 
