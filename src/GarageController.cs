@@ -88,8 +88,8 @@ public class GarageController : MonoBehaviour {
             }
         // Truck 0 of each type is always unlocked and is rewritten on every visit. These keys are
         // the unlock prefixes plus index 0.
-        PlayerPrefs.SetInt("retuunprefs0", 1);
-        PlayerPrefs.SetInt("catuunprefs0", 1);
+        PlayerPrefs.SetInt(realisticTruckUnlockPrefs + 0, 1);
+        PlayerPrefs.SetInt(cartoonishTruckUnlockPrefs + 0, 1);
         realisticTruckSelected = false;
         // A value of 1 selects realistic trucks. Any other value, including unset (0), selects
         // cartoonish trucks.
@@ -165,9 +165,9 @@ public class GarageController : MonoBehaviour {
         audioButtonClick.gameObject.GetComponent<AudioSource>().Play();
 	}
 
-	void showInfoText(string Texttt){
+	void showInfoText(string message){
 		infoText.gameObject.SetActive (true);
-		infoText.text = Texttt;
+		infoText.text = message;
 		Invoke ("hideInFoText", 2f);
 	}
 
@@ -304,7 +304,7 @@ public class GarageController : MonoBehaviour {
                     nevCounter = 0;
                 }
 
-                realisticTrucks[nevCounter].SetActive(true); ;
+                realisticTrucks[nevCounter].SetActive(true);
                 realisticTrucksProperties[nevCounter].SetActive(true);
                 priceText.text = "价格" + realisticTruckPrices[nevCounter];
                 // A locked truck shows the lock and its price, while an owned truck hides both.
@@ -328,7 +328,7 @@ public class GarageController : MonoBehaviour {
                 else{
                     nevCounter = 0;
                 }
-                cartoonishTrucks[nevCounter].SetActive(true); ;
+                cartoonishTrucks[nevCounter].SetActive(true);
                 cartoonishTrucksProperties[nevCounter].SetActive(true);
                 priceText.text = "价格 " + cartoonishTruckPrices[nevCounter];
                 if (PlayerPrefs.GetInt(cartoonishTruckUnlockPrefs + nevCounter) == 0)

@@ -1,25 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
 /// <summary>
 /// Hold-to-repeat button: while the pointer is down, the method named in ref_FunctionName is sent
 /// to the water-gun base every frame.
 /// </summary>
-public class PressStates : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.IPointerDownHandler, UnityEngine.EventSystems.IPointerUpHandler, UnityEngine.EventSystems.IEventSystemHandler
+public class PressStates : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
    public string ref_FunctionName;
-  public UnityEngine.GameObject ref_Class;
+  public GameObject ref_Class;
   private bool check = false;
   
   private void Start()
   {
     // This overwrites any ref_Class set in the Inspector with the object tagged "WaterGunBase".
-    ref_Class = UnityEngine.GameObject.FindGameObjectWithTag("WaterGunBase");
+    ref_Class = GameObject.FindGameObjectWithTag("WaterGunBase");
   }
 
-  public void OnPointerDown(UnityEngine.EventSystems.PointerEventData eventData)
+  public void OnPointerDown(PointerEventData eventData)
   {
     check = true;
   }
 
-  public void OnPointerUp(UnityEngine.EventSystems.PointerEventData eventData)
+  public void OnPointerUp(PointerEventData eventData)
   {
     check = false;
   }

@@ -94,7 +94,6 @@ namespace UnityEngine.UI
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData { }
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 }
