@@ -13,7 +13,7 @@ public class AdsTests : Game
     [Theory]
     [InlineData(1)]
     [InlineData(2)]
-    public void J26_MainSceneAdsEverySecondMenuLoad(int status)
+    public void MainSceneAdsEverySecondMenuLoad(int status)
     {
         AdManager.displayStatus = status;
         Load("mainmenu");
@@ -25,7 +25,7 @@ public class AdsTests : Game
     }
 
     [Fact]
-    public void J26_MainSceneAdsOnEveryReturnForStatusThree()
+    public void MainSceneAdsOnEveryReturnForStatusThree()
     {
         AdManager.displayStatus = 3;
         Menu();
@@ -38,7 +38,7 @@ public class AdsTests : Game
     }
 
     [Fact]
-    public void J26_SuperSdkReachesThePluginWithItsGates()
+    public void SuperSdkReachesThePluginWithItsGates()
     {
         var sdk = SuperSDK.getInstance();
         sdk.initAd("Menu");
@@ -65,7 +65,7 @@ public class AdsTests : Game
     }
 
     [Fact]
-    public void J26_LevelPanelsRequestAnAdEveryThirdOpeningAtStatusTwoAndEverySecondAtThree()
+    public void LevelPanelsRequestAnAdEveryThirdOpeningAtStatusTwoAndEverySecondAtThree()
     {
         foreach (var (status, every) in new[] { (2, 3), (3, 2) })
         {

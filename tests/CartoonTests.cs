@@ -33,7 +33,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J12_LevelAndTruckSpawnAndTheOpeningBriefingIsTyped()
+    public void LevelAndTruckSpawnAndTheOpeningBriefingIsTyped()
     {
         PlayerPrefs.SetInt("csetuprefs", 2);
         City(1);
@@ -48,7 +48,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J12_OtherLevelsHaveTheirOwnBriefingAndTraffic()
+    public void OtherLevelsHaveTheirOwnBriefingAndTraffic()
     {
         City(5);
         Assert.True(One<TSTrafficSpawner>().trafficStarted);
@@ -60,7 +60,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J13_TheCallShowsTheMissionAndGotItStartsTimerAndFire()
+    public void TheCallShowsTheMissionAndGotItStartsTimerAndFire()
     {
         City(1);
         Host.Wait(6);
@@ -87,7 +87,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J13_AnUnansweredCallFailsTheLevelAfterSixtySeconds()
+    public void AnUnansweredCallFailsTheLevelAfterSixtySeconds()
     {
         City(1);
         Host.Wait(6);
@@ -99,7 +99,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J14_FiresShrinkUnderWaterReportOnceAndTheParkingPointCountsOnce()
+    public void FiresShrinkUnderWaterReportOnceAndTheParkingPointCountsOnce()
     {
         City(1);
         StartMission();
@@ -138,7 +138,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J15_TheLastHurdleEndsTheLevelWithStarsCoinsAndUnlock()
+    public void TheLastHurdleEndsTheLevelWithStarsCoinsAndUnlock()
     {
         PlayerPrefs.SetInt("COINPREFS", 50);
         City(2);
@@ -164,7 +164,7 @@ public class CartoonTests : Game
     [InlineData(50, 3)]
     [InlineData(30, 2)]
     [InlineData(29, 1)]
-    public void J15_StarsFollowTheShareOfTimeLeft(int percent, int stars)
+    public void StarsFollowTheShareOfTimeLeft(int percent, int stars)
     {
         City(4);
         PlayerPrefs.SetInt("TIMECALCULATING", percent);
@@ -173,7 +173,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J15_OnlyTheHighestUnlockedLevelUnlocksTheNext()
+    public void OnlyTheHighestUnlockedLevelUnlocksTheNext()
     {
         PlayerPrefs.SetInt("unlockedLevelNo", 3);
         City(2);
@@ -190,7 +190,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J15_TheLevelFailsWhenTimeRunsOut()
+    public void TheLevelFailsWhenTimeRunsOut()
     {
         City(1);
         StartMission();
@@ -209,7 +209,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J15_HurdleHitsDrainHealthSavedEveryThreeSecondsAndFailAtEmpty()
+    public void HurdleHitsDrainHealthSavedEveryThreeSecondsAndFailAtEmpty()
     {
         City(1);
         Host.Wait(1);
@@ -226,7 +226,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J16_PauseResumeNextRestartAndMenu()
+    public void PauseResumeNextRestartAndMenu()
     {
         City(15);
         Host.Click("pause");
@@ -257,7 +257,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J17_HintTriggersTypeTheirTipOnce()
+    public void HintTriggersTypeTheirTipOnce()
     {
         City(1);
         Host.Wait(1.1f);
@@ -273,7 +273,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J17_TheCameraButtonGlidesToTheCameraPointAndBack()
+    public void TheCameraButtonGlidesToTheCameraPointAndBack()
     {
         City(1);
         Host.Wait(1.1f);
@@ -288,7 +288,7 @@ public class CartoonTests : Game
     }
 
     [Fact]
-    public void J17_TheInGameControlCycleStoresAndAppliesTheScheme()
+    public void TheInGameControlCycleStoresAndAppliesTheScheme()
     {
         PlayerPrefs.SetInt("vehicleController", 1);
         City(1);

@@ -16,7 +16,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J9_BrowsingWrapsAtBothEndsAndShowsLockAndPrice()
+    public void BrowsingWrapsAtBothEndsAndShowsLockAndPrice()
     {
         Garage("rgarage");
         Assert.True(Shown("RealisticTruck0") && Shown("RealisticTruckProperties0"));
@@ -35,7 +35,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J9_TheCameraOrbitsTheOrigin()
+    public void TheCameraOrbitsTheOrigin()
     {
         Garage("cgarage");
         Assert.True(Shown("CartoonTruck0"));
@@ -47,7 +47,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J10_BuyingWithEnoughCoinsThenSelectingStoresTheTruck()
+    public void BuyingWithEnoughCoinsThenSelectingStoresTheTruck()
     {
         Garage("rgarage", 3000);
         Host.Click("right");
@@ -65,7 +65,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J10_CartoonTrucksWrapLeftAndAreBoughtAndSelectedUnderTheirOwnKeys()
+    public void CartoonTrucksWrapLeftAndAreBoughtAndSelectedUnderTheirOwnKeys()
     {
         Garage("cgarage", 2500);
         Host.Click("left");
@@ -82,7 +82,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J10_NotEnoughCoinsBuysNothingAndBackStoresNothing()
+    public void NotEnoughCoinsBuysNothingAndBackStoresNothing()
     {
         Garage("cgarage", 1999);
         Host.Click("right");
@@ -96,7 +96,7 @@ public class GarageTests : Game
     }
 
     [Fact]
-    public void J11_RewardAdAddsFiveHundredCoinsOrShowsFailure()
+    public void RewardAdAddsFiveHundredCoinsOrShowsFailure()
     {
         AdManager.displayStatus = 2;
         Garage("rgarage", 100);
@@ -125,7 +125,7 @@ public class GarageTests : Game
     [InlineData(0, false)]
     [InlineData(1, false)]
     [InlineData(3, true)]
-    public void J11_TheRewardButtonAndTheGarageAdComeWithRewardAds(int status, bool ads)
+    public void TheRewardButtonAndTheGarageAdComeWithRewardAds(int status, bool ads)
     {
         AdManager.displayStatus = status;
         Garage("rgarage");

@@ -11,7 +11,7 @@ public class MenuTests : Game
     static int Stars(string panel, int n) => LevelButton(panel, n).GetComponent<StarProgress>().ref_Stars.Count(s => s.activeSelf);
 
     [Fact]
-    public void J1_SplashLoadsTheMenuAfterOneSecond()
+    public void SplashLoadsTheMenuAfterOneSecond()
     {
         Engine.LoadScene("splash");
         Host.Wait(0.9f);
@@ -21,7 +21,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J2_MenuShowsCoinsAndStarsAndRevealsButtonsOneByOne()
+    public void MenuShowsCoinsAndStarsAndRevealsButtonsOneByOne()
     {
         PlayerPrefs.SetInt("COINPREFS", 1234);
         PlayerPrefs.SetInt("CARTOONCITYSTARSPREFS0", 3);
@@ -49,7 +49,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J2_NegativeCoinsAreSavedBackAsZeroEachSecond()
+    public void NegativeCoinsAreSavedBackAsZeroEachSecond()
     {
         Load("mainmenu");
         PlayerPrefs.SetInt("COINPREFS", -40);
@@ -59,7 +59,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J3_SoundAndMusicSettingsAreStoredAndAppliedAtTheNextStart()
+    public void SoundAndMusicSettingsAreStoredAndAppliedAtTheNextStart()
     {
         Menu();
         var music = Find("BackgroundMusic").GetComponent<AudioSource>();
@@ -91,7 +91,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J3_SManagerMutesWhenSoundIsOffAndOnceTheLevelHasEnded()
+    public void SManagerMutesWhenSoundIsOffAndOnceTheLevelHasEnded()
     {
         PlayerPrefs.SetInt("levelToLoad", 2);
         Load("realisticcity");
@@ -107,7 +107,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J4_ControlSchemeSettingsAreStoredAndCloseTheSettings()
+    public void ControlSchemeSettingsAreStoredAndCloseTheSettings()
     {
         Menu();
         foreach (var (button, scheme) in new[] { ("tilt", 1), ("uibuttons", 2), ("steering", 0) })
@@ -122,7 +122,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J5_CitySelectionShowsLocksAndOpensTheRealisticLevels()
+    public void CitySelectionShowsLocksAndOpensTheRealisticLevels()
     {
         Menu();
         Host.Click("play");
@@ -143,7 +143,7 @@ public class MenuTests : Game
     [Theory]
     [InlineData(13, "LockedModePanel")]
     [InlineData(14, "LevelSelectionPanelC")]
-    public void J5_TheOldCityOpensOnceMoreThan13RealisticLevelsAreUnlocked(int unlocked, string opens)
+    public void TheOldCityOpensOnceMoreThan13RealisticLevelsAreUnlocked(int unlocked, string opens)
     {
         PlayerPrefs.SetInt("unlockedLevelNoR", unlocked);
         Menu();
@@ -153,7 +153,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J5_HelicopterCityCostsFiveThousandCoins()
+    public void HelicopterCityCostsFiveThousandCoins()
     {
         PlayerPrefs.SetInt("COINPREFS", 4999);
         Menu();
@@ -175,7 +175,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J6_UnlockedLevelButtonsLoadTheirCity()
+    public void UnlockedLevelButtonsLoadTheirCity()
     {
         PlayerPrefs.SetInt("unlockedLevelNoR", 3);
         Menu();
@@ -193,7 +193,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J6_FirstRunUnlocksLevelOneOfTheCartoonAndHelicopterCities()
+    public void FirstRunUnlocksLevelOneOfTheCartoonAndHelicopterCities()
     {
         PlayerPrefs.SetInt("unlockedLevelNoR", 14);
         PlayerPrefs.SetInt("heloPrefs", 1);
@@ -211,7 +211,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J7_LinksQuitAndTheBackKey()
+    public void LinksQuitAndTheBackKey()
     {
         Menu();
         Host.Click("rateus");
@@ -241,7 +241,7 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void J8_GaragePanelAndBackFromTheGarageReopensTheLevelPanelOnce()
+    public void GaragePanelAndBackFromTheGarageReopensTheLevelPanelOnce()
     {
         Menu();
         Host.Click("garage");

@@ -27,7 +27,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J22_TouchOnTheRightHalfTurnsTheWaterGunBase()
+    public void TouchOnTheRightHalfTurnsTheWaterGunBase()
     {
         City("realisticcity", 2);
         Host.Click("hose");
@@ -39,7 +39,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J22_HeldButtonsPitchTheBarrelWithinItsClampsAndSprayWater()
+    public void HeldButtonsPitchTheBarrelWithinItsClampsAndSprayWater()
     {
         City("realisticcity", 2);
         Host.Click("hose");
@@ -62,7 +62,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J22_HeldHelicopterButtonsSendTheirMessageEveryFrame()
+    public void HeldHelicopterButtonsSendTheirMessageEveryFrame()
     {
         City("realisticcityheli", 9);
         Host.Click("helihose");
@@ -73,7 +73,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J23_TruckUiAppliesStoredSettingsAndTogglesTheSiren()
+    public void TruckUiAppliesStoredSettingsAndTogglesTheSiren()
     {
         PlayerPrefs.SetInt("musicPreferences", 1);
         PlayerPrefs.SetInt("vehicleController", 1);
@@ -105,7 +105,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_ArrowSpinsAndTurnsBackAtItsAnchors()
+    public void ArrowSpinsAndTurnsBackAtItsAnchors()
     {
         var arrow = Build<Arrow>("Arrow");
         arrow.upArrow = new GameObject("UpAnchor").transform;
@@ -124,7 +124,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_ArrowScriptTurnsTowardTheObjectTaggedAD()
+    public void ArrowScriptTurnsTowardTheObjectTaggedAD()
     {
         var arrow = Build<ArrowScript>("ArrowScript");
         arrow.destination = new GameObject("North") { tag = "Untagged" };
@@ -137,7 +137,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_TheMineFlingsThePlayerPushesBodiesNearbyAndGoes()
+    public void TheMineFlingsThePlayerPushesBodiesNearbyAndGoes()
     {
         City("cartooncity", 2);
         var player = GameObject.FindWithTag("Player");
@@ -157,7 +157,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_BoatsSailBackwardAndRespawnAtTheirPointOnAHurdle()
+    public void BoatsSailBackwardAndRespawnAtTheirPointOnAHurdle()
     {
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -175,7 +175,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_RouterSpinsAndTheMapCameraFollowsThePlayerFromAbove()
+    public void RouterSpinsAndTheMapCameraFollowsThePlayerFromAbove()
     {
         City("realisticcity", 2);
         var router = Find("RouterLight1").transform;
@@ -188,7 +188,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_SpawnersJoinThePlayerAndInfoTextHides()
+    public void SpawnersJoinThePlayerAndInfoTextHides()
     {
         var player = new GameObject("Player") { tag = "Player" };
         player.transform.position = new Vector3(7, 0, 7);
@@ -209,7 +209,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J24_ForcedResetReloadsTheSceneOnTheResetButton()
+    public void ForcedResetReloadsTheSceneOnTheResetButton()
     {
         int builds = 0;
         Engine.RegisterScene("test", () => { builds++; Build<ForcedReset, GUITexture>("Reset"); });
@@ -221,7 +221,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J25_FireLightFlickersUntilItIsPutOut()
+    public void FireLightFlickersUntilItIsPutOut()
     {
         var fire = Build<FireLight, Light>("FireLight");
         var light = fire.GetComponent<Light>();
@@ -236,7 +236,7 @@ public class PropsTests : Game
     }
 
     [Fact]
-    public void J25_ParticleEffectsExtinguishScaleAndPlaySmoke()
+    public void ParticleEffectsExtinguishScaleAndPlaySmoke()
     {
         var root = Build<ExtinguishableParticleSystem, ParticleSystem>("Fire");
         var child = Build<ParticleSystem>("Sparks");

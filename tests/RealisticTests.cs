@@ -38,7 +38,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J18_TruckLevelSpawnsTheStoredTruckWithTutorialDayAndBriefing()
+    public void TruckLevelSpawnsTheStoredTruckWithTutorialDayAndBriefing()
     {
         PlayerPrefs.SetInt("rsetuprefs", 1);
         PlayerPrefs.SetInt("vehicleController", 2);
@@ -56,7 +56,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J18_HelicopterLevelFliesTheHelicopterWithoutATruck()
+    public void HelicopterLevelFliesTheHelicopterWithoutATruck()
     {
         City(6);
         Assert.True(Shown("HelicopterModel") && Shown("HeliTutorial") && Shown("helihose"));
@@ -71,7 +71,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J18_OnlyTheFiveHelicopterLevelsSpawnNoTruckAndTheRestBriefOrFallBack()
+    public void OnlyTheFiveHelicopterLevelsSpawnNoTruckAndTheRestBriefOrFallBack()
     {
         for (int n = 1; n <= 15; n++)
         {
@@ -87,7 +87,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J19_MissionFlowPutsOutTheFirePraisesAndCountsTheParkingPointOnce()
+    public void MissionFlowPutsOutTheFirePraisesAndCountsTheParkingPointOnce()
     {
         City(1);
         Host.Wait(6);
@@ -121,7 +121,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J19_PraiseIsPlainPastTheFirstLevelsAndHintsTypeOnce()
+    public void PraiseIsPlainPastTheFirstLevelsAndHintsTypeOnce()
     {
         City(3);
         Host.Wait(1.1f);
@@ -143,7 +143,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J20_TruckModeWinSavesStarsCoinsUnlockAndRequestsAnAd()
+    public void TruckModeWinSavesStarsCoinsUnlockAndRequestsAnAd()
     {
         AdManager.displayStatus = 1;
         PlayerPrefs.SetInt("unlockedLevelNoR", 2);
@@ -161,7 +161,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J20_UnlockOnlyFromTheHighestLevelCappedAtFifteenAndNeverInHelicopterMode()
+    public void UnlockOnlyFromTheHighestLevelCappedAtFifteenAndNeverInHelicopterMode()
     {
         PlayerPrefs.SetInt("unlockedLevelNoR", 15);
         City(15);
@@ -181,7 +181,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J20_FailureByTimeOrAnUnansweredCall()
+    public void FailureByTimeOrAnUnansweredCall()
     {
         AdManager.displayStatus = 1;
         City(9);
@@ -208,7 +208,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J20_HurdleTriggersTakeMoreHealthThanCollisions()
+    public void HurdleTriggersTakeMoreHealthThanCollisions()
     {
         City(2);
         StartMission();
@@ -230,7 +230,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J20_NextGoesOnInTruckModeAndReplaysInHelicopterMode()
+    public void NextGoesOnInTruckModeAndReplaysInHelicopterMode()
     {
         City(15);
         Host.Click("pause");
@@ -257,7 +257,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J21_TheHoseMovesTheCameraOntoTheTruckAndBack()
+    public void TheHoseMovesTheCameraOntoTheTruckAndBack()
     {
         City(2);
         Host.Wait(1);
@@ -273,7 +273,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J21_TheHelicopterHoseHoldsTheHelicopterStill()
+    public void TheHelicopterHoseHoldsTheHelicopterStill()
     {
         City(10);
         Host.Click("helihose");
@@ -286,7 +286,7 @@ public class RealisticTests : Game
     }
 
     [Fact]
-    public void J21_RouterLightsBlinkAfterTenSecondsAndTrafficFollowsTheTruck()
+    public void RouterLightsBlinkAfterTenSecondsAndTrafficFollowsTheTruck()
     {
         City(3);
         Assert.True(One<TSTrafficSpawner>().trafficStarted);
