@@ -104,8 +104,8 @@ public class levelSelectionController : MonoBehaviour
 		loadingPanel.SetActive (true);
 		// The button's name must be an integer string, or Convert.ToInt32 throws before any scene
 		// loads.
-		int x = System.Convert.ToInt32 (B.name);
-		PlayerPrefs.SetInt (levelNo, x);
+		int levelNumber = System.Convert.ToInt32 (B.name);
+		PlayerPrefs.SetInt (levelNo, levelNumber);
 		StartCoroutine (LevelCoroutine ("cartooncity"));
 	}
 
@@ -115,8 +115,8 @@ public class levelSelectionController : MonoBehaviour
 		// helicopter pick.
 		PlayerPrefs.SetInt (helicopterLevelLoadPrefs, 0);
 		loadingPanel.SetActive (true);
-		int x = System.Convert.ToInt32 (B.name);
-		PlayerPrefs.SetInt (levelNo, x);
+		int levelNumber = System.Convert.ToInt32 (B.name);
+		PlayerPrefs.SetInt (levelNo, levelNumber);
 		StartCoroutine (LevelCoroutine("realisticcity"));
 	}
 
@@ -124,8 +124,8 @@ public class levelSelectionController : MonoBehaviour
 	{
 		PlayerPrefs.SetInt (helicopterLevelLoadPrefs, 1);
 		loadingPanel.SetActive (true);
-		int x = System.Convert.ToInt32 (B.name);
-		PlayerPrefs.SetInt (levelNo, x);
+		int levelNumber = System.Convert.ToInt32 (B.name);
+		PlayerPrefs.SetInt (levelNo, levelNumber);
 		SceneManager.LoadSceneAsync ("realisticcityheli");
 	}
 

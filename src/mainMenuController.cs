@@ -197,12 +197,12 @@ public class mainMenuController : MonoBehaviour
         // "CARTOONCITYSTARSPREFS3".
         for (int i = 0; i < 15; i++)
         {
-            int starsvar1 = PlayerPrefs.GetInt(levelstarspreferences + i);
-            int starsvar2 = PlayerPrefs.GetInt(levelstarspreferencesRealistic + i);
-            int starsvar3 = PlayerPrefs.GetInt(levelstarspreferencesHelicopter + i);
-            ref_Levels[i].GetComponent<StarProgress>().ShowStars(starsvar1);
-            ref_Levels_Realistic[i].GetComponent<StarProgress>().ShowStars(starsvar2);
-            ref_Levels_Helicopter[i].GetComponent<StarProgress>().ShowStars(starsvar3);
+            int starsCartoon = PlayerPrefs.GetInt(levelstarspreferences + i);
+            int starsRealistic = PlayerPrefs.GetInt(levelstarspreferencesRealistic + i);
+            int starsHelicopter = PlayerPrefs.GetInt(levelstarspreferencesHelicopter + i);
+            ref_Levels[i].GetComponent<StarProgress>().ShowStars(starsCartoon);
+            ref_Levels_Realistic[i].GetComponent<StarProgress>().ShowStars(starsRealistic);
+            ref_Levels_Helicopter[i].GetComponent<StarProgress>().ShowStars(starsHelicopter);
         }
     }
     string MyEscapeURL(string url)
